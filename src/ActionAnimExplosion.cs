@@ -50,7 +50,7 @@ public class ActionAnimExplosion : ActionCardBase
 						
 		// Half-size dragon art on a smaller screen is drawn at double zoom to reach the same size
 		// on screen.
-		if (PrefMgr.m_Screen == PrefMgr.Screen.Big)
+		if (PrefMgr.m_Screen == PrefMgr.Screen.Large)
 			m_DragonZoom = 1;
 		else
 			m_DragonZoom = 2;

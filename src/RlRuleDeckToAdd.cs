@@ -28,7 +28,7 @@ public class RlRuleDeckToAdd : RlRuleBase
 	ActionCardWantsToGo m_DeckCardWantsToGo;
 
 	//////////////////////////////////////////////////////////////////////////////
-	public RlRuleDeckToAdd() : base("DeckToAdd")
+	public RlRuleDeckToAdd()
 	{
 		
 	}

@@ -26,8 +26,7 @@ public class MthChapterBk
 
     public static void Start()
     {
-        // Each call appends to the static list without clearing it, so a second call duplicates
-        // the chapters.
+        m_LChapterPto.Clear();
         string lText = GameDataMgr.Instance.ReadChapterBkText();
         object lObj = Json.Deserialize(lText);
         // The JSON root must be an array of chapter objects, or this cast throws.

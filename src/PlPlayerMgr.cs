@@ -99,6 +99,8 @@ public class PlPlayerMgr
     {
         // chgt du nom du status courant
         PlPlayerStatus.Rename(PlPlayerAvatar.GetFileName(_Name, _ImageNum), m_CurrentPlayerAvatar.m_Filename);
+        // The old filename leaves the "Players" list; the caller's save lists the new one.
+        Destroy(m_CurrentPlayerAvatar);
 
         m_CurrentPlayerAvatar.SetNameAndTextureChoice(_Name,_ImageNum);
         m_CurrentPlayerAvatarTex = Resources.Load(m_CurrentPlayerAvatar.m_TexName) as Texture2D;
@@ -173,6 +175,8 @@ public class PlPlayerMgr
     
     private static void SetStatusFiles(List<string> _Files)
     {
+        // SetStringList stores nothing for an empty list, so the last removal deletes the key.
+        if (_Files.Count == 0) PreviewLabs.PlayerPrefs.DeleteKey("Players");
         PlayerPrefsX.SetStringList("Players", _Files);
     }
 

@@ -234,8 +234,8 @@ public class PrefMgr
 		PreviewLabs.PlayerPrefs.SetInt("Language", (int)m_CurrentLanguage);
 		for( int ii=0; ii<m_ASlotAvatarName.Length ; ii++ )
 		{
-			// Empty slots are skipped, so a cleared name keeps whatever was saved earlier.
-			if( m_ASlotAvatarName[ii]!=null && m_ASlotAvatarName[ii]!=String.Empty )
+			// An empty name is stored too, so a cleared slot stays empty after a restart.
+			if( m_ASlotAvatarName[ii]!=null )
 			{
 				PreviewLabs.PlayerPrefs.SetString("Slot"+ii,m_ASlotAvatarName[ii]);
 				PreviewLabs.PlayerPrefs.SetInt("SlotTexNum"+ii,m_ASlotAvatarTexNum[ii]);

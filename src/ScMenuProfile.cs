@@ -273,6 +273,7 @@ public class ScMenuProfile : ScBase
 			if( MouseFinger.TestButtonDown( m_Play ) )
 			{
 				PlPlayerMgr.LoadPlayer(m_LAvatar[m_Selected]);
+				PlPlayerMgr.SetCurrentLevelDesign();
 				m_Play.color = Color.black;
 				LoadLevelAsync("ScMenuChap");
 			}
@@ -293,8 +294,9 @@ public class ScMenuProfile : ScBase
 		
 		if( m_Play.color==Color.grey && MouseFinger.TestButtonDown( m_Play ) )
 		{
-			// The avatar number sent is the slot plus one and does not depend on the current page.
-			PlPlayerMgr.CreatePlayer(m_NewName, m_Selected+1 );
+			// The avatar number is the one shown in the slot on the current page (see SetTexturesEdit).
+			PlPlayerMgr.CreatePlayer(m_NewName, ((m_AvatarPage*8)+m_Selected)%m_NbAvatarImage+1 );
+			PlPlayerMgr.SetCurrentLevelDesign();
 			m_Play.color = Color.black;
 			LoadLevelAsync("ScMenuChap");
 		}

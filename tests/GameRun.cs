@@ -21,7 +21,12 @@ public class GameRun : IDisposable {
 		Directory.CreateDirectory(m_DataDir);
 		Host.Reset();
 		Application.persistentDataPath = m_DataDir;
-		// What a new process would start with: saved prefs read again, no player loaded.
+		// What a new process would start with: the chapter menu on its first island in each level
+		// design (a victory screen moves it), saved prefs read again, no player loaded.
+		foreach (string design in GameDataMgr.Instance.GetLevelDesignLoadersKeys()) {
+			GameDataMgr.Instance.SetLevelDesignOrDefault(design);
+			ScMenuChap.SetCurrentIsleCurrentLevelDesign(0);
+		}
 		GOMusicMgr.AddMusicVol(-1);
 		GOMusicMgr.AddSoundEffectVol(-1);
 		PrefMgr.LoadPrefs();

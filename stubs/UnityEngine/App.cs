@@ -37,7 +37,11 @@ namespace UnityEngine {
 			Host.AddEvent("quit");
 		}
 		/// <summary>No renderer: writes the last frame's draw list, one item a line.</summary>
+		/// <summary>Captures the frame being drawn: its draw list is written once the frame is complete.</summary>
 		public static void CaptureScreenshot(string _Filename) {
+			Engine.s_PendingCapture = _Filename;
+		}
+		internal static void WriteCapture(string _Filename) {
 			List<string> lines = new List<string>();
 			foreach (DrawItem d in Host.DrawList) {
 				lines.Add(d.ToString());

@@ -88,22 +88,22 @@ namespace UnityEngine {
 	}
 
 	/// <summary>
-	/// Placed by transform.localPosition in viewport units plus pixelInset (Unity's legacy rule;
-	/// a zero localScale leaves pixelInset alone). The default colour is grey 0.5 (drawn as is).
+	/// Placed by transform.position in viewport units plus pixelInset (Unity's legacy rule; a zero
+	/// scale leaves pixelInset alone). The default colour is grey 0.5 (drawn as is).
 	/// </summary>
 	public class GUITexture: GUIElement {
 		public Rect pixelInset { get; set; }
 		public Texture texture { get; set; }
 		public Color color { get; set; } = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 		public override Rect GetScreenRect() {
-			Vector3 p = transform.localPosition, s = transform.localScale;
+			Vector3 p = transform.position, s = transform.lossyScale;
 			float w = Screen.width, h = Screen.height;
 			Rect i = pixelInset;
 			return new Rect(p.x * w - s.x * w / 2 + i.x, p.y * h - s.y * h / 2 + i.y, i.width + s.x * w, i.height + s.y * h);
 		}
 	}
 
-	/// <summary>Anchored at its top-left at localPosition (viewport units) plus pixelOffset.</summary>
+	/// <summary>Anchored at its top-left at transform.position (viewport units) plus pixelOffset.</summary>
 	public class GUIText: GUIElement {
 		Material m_Material;
 		public string text { get; set; } = "";
@@ -115,7 +115,7 @@ namespace UnityEngine {
 			set { m_Material = value; }
 		}
 		public override Rect GetScreenRect() {
-			Vector3 p = transform.localPosition;
+			Vector3 p = transform.position;
 			Vector2 size = GUI.s_DefaultSkin.label.CalcSize(new GUIContent(text));
 			float x = p.x * Screen.width + pixelOffset.x, top = p.y * Screen.height + pixelOffset.y;
 			return new Rect(x, top - size.y, size.x, size.y);

@@ -167,14 +167,38 @@ namespace UnityEngine {
 		public GUIText guiText { get { return m_GameObject.guiText; } }
 	}
 
-	/// <summary>Position only (no rotation); localScale defaults to (1,1,1).</summary>
+	/// <summary>
+	/// Position and scale (no rotation); localScale defaults to (1,1,1). As in Unity, a new parent
+	/// keeps the world position and scale, and a zero parent scale collapses the local ones to 0.
+	/// </summary>
 	public class Transform: Component {
+		Transform m_Parent;
 		public Vector3 localPosition { get; set; }
 		public Vector3 localScale { get; set; } = new Vector3(1, 1, 1);
-		public Transform parent { get; set; }
+		public Transform parent {
+			get { return m_Parent; }
+			set {
+				Vector3 p = position, s = lossyScale;
+				m_Parent = value;
+				position = p;
+				localScale = m_Parent == null ? s : Div(s, m_Parent.lossyScale);
+			}
+		}
+		public Vector3 lossyScale {
+			get { return m_Parent == null ? localScale : Mul(m_Parent.lossyScale, localScale); }
+		}
 		public Vector3 position {
-			get { return parent == null ? localPosition : parent.position + localPosition; }
-			set { localPosition = parent == null ? value : new Vector3(value.x - parent.position.x, value.y - parent.position.y, value.z - parent.position.z); }
+			get { return m_Parent == null ? localPosition : m_Parent.position + Mul(m_Parent.lossyScale, localPosition); }
+			set { localPosition = m_Parent == null ? value : Div(value - m_Parent.position, m_Parent.lossyScale); }
+		}
+		static Vector3 Mul(Vector3 _A, Vector3 _B) {
+			return new Vector3(_A.x * _B.x, _A.y * _B.y, _A.z * _B.z);
+		}
+		static float Div(float _A, float _B) {
+			return _B == 0 ? 0 : _A / _B;
+		}
+		static Vector3 Div(Vector3 _A, Vector3 _B) {
+			return new Vector3(Div(_A.x, _B.x), Div(_A.y, _B.y), Div(_A.z, _B.z));
 		}
 	}
 

@@ -1,7 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Adds the card, with the sign _Positiv, at the end of a product.
+/// Puts the card, with the sign _Positiv, in the place of the "Gauffre" placeholder that the
+/// product holds at any depth (the slot the hand brought the card to). Several targets of one term
+/// share its placeholder: once it is filled, the others do nothing.
 /// </summary>
 public class ActionAddToGroup: ActionBase {
 	MthCardBase m_Card;
@@ -14,7 +16,23 @@ public class ActionAddToGroup: ActionBase {
 		m_Group = _Group;
 	}
 	public override bool DoAction() {
-		m_Group.Add(m_Card, m_Positiv, false);
+		FillGauffre(m_Group);
+		return false;
+	}
+
+	bool FillGauffre(MthCardGroupBase _Group) {
+		foreach (MthCardGroupBase.EqtGroupElt ege in _Group.m_LEqtGroupElt) {
+			MthCardEltStr str = ege.m_Value as MthCardEltStr;
+			if (str != null && str.m_StrValue == "Gauffre") {
+				ege.m_Positiv = m_Positiv;
+				_Group.ReplaceChild(ege.m_Value, m_Card);
+				return true;
+			}
+			MthCardGroupBase group = ege.m_Value as MthCardGroupBase;
+			if (group != null && FillGauffre(group)) {
+				return true;
+			}
+		}
 		return false;
 	}
 }

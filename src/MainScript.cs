@@ -212,13 +212,12 @@ public class MainScript: ScBase {
 	void Update () {
 		m_MouseUtil.Update();
 
-		HandleGUIButtonClicks();
-
-		// Once a scene load has begun, no state or tutorial updates run. This prevents double
-		// transitions during the fade.
+		// Once a scene load has begun, no buttons, state or tutorial updates run. This prevents
+		// double transitions during the fade.
 		if (LeavingScene()) {
 			return;
 		}
+		HandleGUIButtonClicks();
 		if (!m_TutoMgr.IsBlocking()) {
 			StateUpdate();
 		}
@@ -302,9 +301,9 @@ public class MainScript: ScBase {
 			RestartLevel();
 		}
 		
-		// Undo is checked even when its button is hidden. Hit tests depend only on m_DoShowUndo,
-		// not on CanUndo or the state.
-		if (m_DoShowUndo && MouseFinger.TestButtonUp(m_RButtonUndo)) {
+		// Undo is checked even when its button is hidden by CanUndo, but only in the states that
+		// draw it.
+		if (m_DoShowUndo && (m_State == State.Play || m_State == State.WaitingNext) && MouseFinger.TestButtonUp(m_RButtonUndo)) {
 			GamingStatsMgr.NotifyLevelUndo();
 			m_LevelInst.m_EqtLineList.UndoEqtLine();
 			GOMusicMgr.PlayClip2D("Sons/click_sound", 1);

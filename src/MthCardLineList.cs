@@ -5,7 +5,7 @@ using UnityEngine;
 /// The equation with its undo history. The current line is the one played on; each memory step is
 /// a copy of a line. The last step is kept in step with the current line while nothing is pending
 /// (the "doubled line"), so undo goes back to the line as it was laid out after the previous move.
-/// The move count is never taken back: an undone move still counts, as a refused action does.
+/// Each step keeps the move count it was reached with, and undo gives it back.
 /// </summary>
 public class MthCardLineList {
 	// the equals sign is hidden while the win animation eats the cards
@@ -14,6 +14,8 @@ public class MthCardLineList {
 	private Vector2 m_Pos;
 	private MthCardLine m_Current;
 	private List<MthCardLine> m_LMemory = new List<MthCardLine>();
+	// the move count of each step
+	private List<int> m_LNbMove = new List<int>();
 	// the current line differs from the last step while a guided rule is still running
 	private bool m_HasChanged;
 	private int m_NbMove;
@@ -27,6 +29,8 @@ public class MthCardLineList {
 		m_Current.ComputeParenthood(null);
 		m_LMemory.Clear();
 		m_LMemory.Add((MthCardLine)_Line.Clone());
+		m_LNbMove.Clear();
+		m_LNbMove.Add(0);
 		m_HasChanged = false;
 		m_NbMove = 0;
 	}
@@ -39,13 +43,15 @@ public class MthCardLineList {
 	}
 
 	/// <summary>
-	/// Copies the current line, with its latest positions and simplifications, into the last step.
+	/// Copies the current line, with its latest positions and simplifications, into the last step;
+	/// not during a drag, whose rule may have put a placeholder or a phantom in the line.
 	/// </summary>
 	public void CopyLastModificationsToDoubledLine() {
-		if (m_Current == null || m_HasChanged) {
+		if (m_Current == null || m_HasChanged || RlRuleMgr.m_Inst.m_State != RlRuleMgr.State.Waiting) {
 			return;
 		}
 		m_LMemory[m_LMemory.Count - 1] = (MthCardLine)m_Current.Clone();
+		m_LNbMove[m_LNbMove.Count - 1] = m_NbMove;
 	}
 
 	/// <summary>
@@ -56,9 +62,11 @@ public class MthCardLineList {
 		m_HasChanged = false;
 		MthCardLine last = m_LMemory[m_LMemory.Count - 1];
 		if (m_Current.m_LeftSide.IsIdentic(last.m_LeftSide) && m_Current.m_RightSide.IsIdentic(last.m_RightSide)) {
+			m_LNbMove[m_LNbMove.Count - 1] = m_NbMove;
 			return;
 		}
 		m_LMemory.Add((MthCardLine)m_Current.Clone());
+		m_LNbMove.Add(m_NbMove);
 	}
 
 	public void CurrentHasChanged() {
@@ -74,8 +82,10 @@ public class MthCardLineList {
 		}
 		if (!m_HasChanged) {
 			m_LMemory.RemoveAt(m_LMemory.Count - 1);
+			m_LNbMove.RemoveAt(m_LNbMove.Count - 1);
 		}
 		m_HasChanged = false;
+		m_NbMove = m_LNbMove[m_LNbMove.Count - 1];
 		m_Current = (MthCardLine)m_LMemory[m_LMemory.Count - 1].Clone();
 		m_Current.ComputeParenthood(null);
 	}

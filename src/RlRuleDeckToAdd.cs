@@ -299,14 +299,12 @@ public class RlRuleDeckToAdd : RlRuleBase
 		}
 		
 		
-		// A drop outside the board is rejected without counting a move. A drop on the board but on
-		// the wrong side is counted as a move and still returns false.
+		// A drop outside the board or on the wrong side returns false: the manager counts the
+		// refused move.
 		if(MthLevelInst.m_Instance.m_Board.IsInBoard(_Evt.m_Pos) == false)
 			return false;
 
 
-		MthLevelInst.AddAMove();
-		
 		MthBoard board = MthBoard.m_Instance;
 		
 		bool goLeft = board.IsInBoardLeft(_Evt.m_Pos);	
@@ -314,6 +312,7 @@ public class RlRuleDeckToAdd : RlRuleBase
 		// Only a drop on the side saved as the target completes the non-auto move.
 		if(goLeft == m_NonAutoTargetIsOnLeftSide)
 		{
+			MthLevelInst.AddAMove();
 			ExecuteDragEnd_LL(_Evt,_Card);
 			
 			m_DeckCardWantsToGo.EndAction();		//on annule l'action

@@ -363,6 +363,7 @@ public class RlRuleDeckToMultOrDiv : RlRuleSnapTargetBase
                 }
                 
                 mcgbge.m_Value = retGroupMult;
+                retGroupMult.m_Parent = parent2;
             }
         }
 

@@ -64,11 +64,10 @@ public class RlRuleNmultNToN : RlRuleSnapTargetBase {
     }
 
 
-    /// <summary>
-    /// Unlike the add rule, this does not call AddAMove.
-    /// </summary>
     public override bool ExecuteSnappingDragEnd (MouseUtil.Evt _Evt, MthCardBase _Card)
     {
+        MthLevelInst.AddAMove ();
+
         m_CardStart.SetPhantom (false);
         ActionSerie AS = new ActionSerie();
         AS.AddAction (new ActionCardDestroy (m_CardStart));

@@ -97,20 +97,22 @@ public class MenuTests {
 			int locked = run.FindAll("Images/fond/kadna").Count;
 			run.Click(run.Find("1"));
 			WinOpposites(run, "a");
-			// Replay, won again with a move undone and redone: two stars this time.
+			// The next level at its best, then replayed with the deck card snapped onto a, which
+			// costs more moves: two stars this time, and the three saved are kept.
+			run.Click(600, 700);
+			WinWithTheDeck(run, "a");
 			run.Click(run.Find("Images/Fx/BTN04"));
-			SkipTutorial(run);
-			run.Drag(run.Find(Card("a")), run.Find(Card("a_Verso")));
-			SkipTutorial(run);
-			run.Click(run.Find("Images/Fx/BTNUndo"));
-			WinOpposites(run, "a");
+			run.Wait(3);
+			run.Drag(run.Find(Card("a_Verso")), run.Find(Card("a")));
+			run.Click(run.Find(Card("0")));
+			run.Wait(10);
 			Assert.Equal(2, run.FindAll("Images/Scene/Etoile").Count);
 
 			string output = run.RunPlayer("Intro", "click 512 430", "click 800 685", "show", "click 515 380", "show");
 			string levelMenu = output.Substring(output.IndexOf("scene ScMenuLevel1"));
-			Assert.Contains("label \"3/", output);
-			Assert.Contains("texture Images/Fx/Etoiles/3Etoiles", levelMenu);
-			Assert.Equal(locked - 1, levelMenu.Split("Images/fond/kadna").Length - 1);
+			Assert.Contains("label \"6/", output);
+			Assert.Equal(2, levelMenu.Split("Images/Fx/Etoiles/3Etoiles").Length - 1);
+			Assert.Equal(locked - 2, levelMenu.Split("Images/fond/kadna").Length - 1);
 		}
 	}
 

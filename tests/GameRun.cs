@@ -75,6 +75,21 @@ public class GameRun : IDisposable {
 		Wait(1);
 	}
 
+	/// <summary>
+	/// From the title page: Play, a new profile in the first slot named by the keys of the on-screen
+	/// keyboard, then _Button (Play or Practice) to the chapter menu.
+	/// </summary>
+	public void NewProfile(string _Name, string _Button = "Images/Scene/BtnPlay") {
+		Click(Find("Images/Scene/ButPlay"));
+		Click(Find("Images/Scene/AvModif"));
+		Click(Find("Images/Fx/Tick64"));
+		foreach (char letter in _Name) {
+			Click(Find(letter.ToString()));
+		}
+		Click(Find("Images/Fx/Tick64"));
+		Click(Find(_Button));
+	}
+
 	/// <summary>The items of the last frame whose texture name or text is _Name.</summary>
 	public List<DrawItem> FindAll(string _Name) {
 		return Host.DrawList.FindAll(item => item.Name == _Name);

@@ -11,18 +11,6 @@ public class MenuTests {
 		return Host.Events.Exists(e => e.StartsWith("sound Sons/locked_chapter_or_level/locked_chapter3"));
 	}
 
-	/// <summary>From the title page: a new profile named by the keys, then Play (or Practice) to the chapter menu.</summary>
-	static void NewProfile(GameRun _Run, string _Button, params string[] _Keys) {
-		_Run.Click(_Run.Find("Images/Scene/ButPlay"));
-		_Run.Click(_Run.Find("Images/Scene/AvModif"));
-		_Run.Click(_Run.Find("Images/Fx/Tick64"));
-		foreach (string key in _Keys) {
-			_Run.Click(_Run.Find(key));
-		}
-		_Run.Click(_Run.Find("Images/Fx/Tick64"));
-		_Run.Click(_Run.Find(_Button));
-	}
-
 	/// <summary>Taps through the tutorial's text when it shows one, once written out.</summary>
 	static void SkipTutorial(GameRun _Run) {
 		_Run.Wait(3);
@@ -55,7 +43,7 @@ public class MenuTests {
 	[Fact]
 	public void IntroProfileChapterMenuAndLevelMenuLeadIntoTheLevel() {
 		using (GameRun run = new GameRun()) {
-			NewProfile(run, "Images/Scene/BtnPlay", "A", "B");
+			run.NewProfile("AB");
 			Assert.Equal("ScMenuChap", run.Scene);
 			run.Click(run.Find("Images/Scene/ile1"));
 			Assert.Equal("ScMenuLevel1", run.Scene);
@@ -69,7 +57,7 @@ public class MenuTests {
 	[Fact]
 	public void MenusScrollRefuseLockedChaptersAndLevelsAndGoBack() {
 		using (GameRun run = new GameRun()) {
-			NewProfile(run, "Images/Scene/BtnPlay", "A", "B");
+			run.NewProfile("AB");
 			run.Click(run.Find("Images/Scene/ile1"));
 			run.Click(run.Find("2"));
 			Assert.Equal("ScMenuLevel1", run.Scene);
@@ -92,7 +80,7 @@ public class MenuTests {
 	[Fact]
 	public void StarsAndTheNextLevelAreSavedNeverLoweredAndShownAfterARestart() {
 		using (GameRun run = new GameRun()) {
-			NewProfile(run, "Images/Scene/BtnPlay", "A", "B");
+			run.NewProfile("AB");
 			run.Click(run.Find("Images/Scene/ile1"));
 			int locked = run.FindAll("Images/fond/kadna").Count;
 			run.Click(run.Find("1"));
@@ -120,7 +108,7 @@ public class MenuTests {
 	public void WinningAChapterOpensTheNextOne() {
 		using (GameRun run = new GameRun()) {
 			// This name opens Practice, whose first chapter has two levels.
-			NewProfile(run, "Images/Scene/BtnPractice", "B", "O", "N", "U", "S");
+			run.NewProfile("BONUS", "Images/Scene/BtnPractice");
 			run.Click(run.Find("Images/Scene/ile1"));
 			run.Click(run.Find("1"));
 			WinOpposites(run, "3");
@@ -139,7 +127,7 @@ public class MenuTests {
 	[Fact]
 	public void WinningTheLastChapterOpensPracticeWhichPlaysItsOwnChapters() {
 		using (GameRun run = new GameRun()) {
-			NewProfile(run, "Images/Scene/BtnPlay", "A", "B");
+			run.NewProfile("AB");
 			Assert.False(PrefMgr.m_PracticeIsOpen);
 			PlPlayerMgr.m_CurrentPlayer.OpenAllUpToChapter(5);
 			run.Drag(900, 380, 100, 380);

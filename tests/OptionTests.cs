@@ -182,12 +182,7 @@ public class OptionTests {
 	/// Creates a profile in the first slot, plays it, and opens the first level of chapter 1.
 	/// </summary>
 	static void StartFirstLevel(GameRun run) {
-		run.Click(run.Find("Images/Scene/ButPlay"));
-		run.Click(run.Find("Images/Avatars/avata_neutre"));
-		run.Click(run.Find("Images/Fx/Tick64"));
-		run.Click(run.Find("A"));
-		run.Click(run.Find("Images/Fx/Tick64"));
-		run.Click(run.Find("Play"));
+		run.NewProfile("A");
 		run.Click(run.Find("Images/Scene/ile1"));
 		run.Click(run.Find("1"));
 		run.Wait(2);

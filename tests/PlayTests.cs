@@ -14,15 +14,8 @@ public static class PlayLevel {
 	/// </summary>
 	public static GameRun Open(int _Chapter, int _Level) {
 		GameRun run = new GameRun();
-		run.Click(run.Find("Images/Scene/ButPlay"));
-		run.Click(run.Find("Images/Avatars/avata_neutre"));
-		run.Click(run.Find("Images/Fx/Tick64"));
-		foreach (char letter in "ALLOPEN") {
-			run.Click(run.Find(letter.ToString()));
-		}
-		run.Click(run.Find("Images/Fx/Tick64"));
 		ScMenuChap.SetCurrentIsleCurrentLevelDesign(_Chapter);
-		run.Click(run.Find("Images/Scene/BtnPlay"));
+		run.NewProfile("ALLOPEN");
 		run.Click(run.Find("Images/Scene/ile" + (_Chapter + 1)));
 		run.Click(run.Find((_Level + 1).ToString()));
 		Assert.Equal("MathPlay", run.Scene);

@@ -161,4 +161,93 @@ public class RuleTests {
 			Assert.Same(level.GetEqtLine().m_RightSide.Get(0), level.FindX());
 		}
 	}
+
+	[Fact]
+	public void OnlyADenominatorOnItsEqualNumeratorMakesOneAndALoneOneAboveTheBarStays() {
+		// x·a / a = b; the first a drawn is the denominator
+		using (GameRun run = PlayLevel.Open(2, 0)) {
+			Drag(run, Card(run, "a", 1), Card(run, "a", 0));
+			Assert.Equal("[x * a / a] = b", PlayLevel.Line());
+			Assert.Equal("0/2", PlayLevel.Moves(run));
+			Drag(run, Card(run, "a", 0), Card(run, "a", 1));
+			Assert.Equal("[x * 1] = b", PlayLevel.Line());
+			// No shipped level leaves a 1 alone above the bar, so that line is set: its tap is
+			// refused with a warning, and counted.
+			MthLevelInst level = MainScript.m_Instance.m_LevelInst;
+			MthCardLine line = Decode("div(N1,C1)", "mult(C2,Key)");
+			line.m_LeftSide.Get(0).m_WhereLocal = level.GetEqtLine().m_LeftSide.Get(0).m_WhereLocal;
+			line.m_RightSide.Get(0).m_WhereLocal = level.GetEqtLine().m_RightSide.Get(0).m_WhereLocal;
+			level.m_EqtLineList.Start(line);
+			PlayLevel.Click(run, Card(run, "1"));
+			Assert.Equal("[1 / a] = [b * x]", PlayLevel.Line());
+			Assert.Equal("1/2", PlayLevel.Moves(run));
+			Assert.Contains(Host.Events, e => e.Contains("Sons/SndEff_A_WrongSolution_tuer1"));
+		}
+	}
+
+	[Fact]
+	public void TapOnADeckCardTurnsItForNoMove() {
+		// x + -a = b, the deck card -a
+		using (GameRun run = PlayLevel.Open(0, 2)) {
+			// The deck card turns over and back as the level opens.
+			run.Wait(2);
+			PlayLevel.Click(run, Card(run, "a_Verso", -1));
+			Assert.Equal("0/2", PlayLevel.Moves(run));
+			Drag(run, Card(run, "a", -1), Card(run, "a_Verso"));
+			Assert.Equal("x + 0 = b + a", PlayLevel.Line());
+		}
+	}
+
+	[Fact]
+	public void TapInAProductTurnsThatCardAndAnotherSoTheProductStays() {
+		// -x = a, the deck card -1 in guided form
+		using (GameRun run = PlayLevel.Open(3, 0)) {
+			Drag(run, Card(run, "1_Verso", -1), Card(run, "x_Verso") + new Vector2(64, 0));
+			Drag(run, Card(run, "1_Verso", -1), Card(run, "a") + new Vector2(64, 0));
+			Assert.Equal("[-x * -1] = [a * -1]", PlayLevel.Line());
+			// The partner is another turned card, else for a -1 any other card.
+			PlayLevel.Click(run, Card(run, "x_Verso"));
+			Assert.Equal("[x * 1] = [a * -1]", PlayLevel.Line());
+			PlayLevel.Click(run, Card(run, "1_Verso"));
+			Assert.Equal("[x * 1] = [-a * 1]", PlayLevel.Line());
+			Assert.Equal("3/3", PlayLevel.Moves(run));
+		}
+	}
+
+	[Fact]
+	public void TapOnALoneCardWrapsItTurnedWithMinusOneOnce() {
+		// -x = a
+		using (GameRun run = PlayLevel.Open(3, 1)) {
+			PlayLevel.Click(run, Card(run, "x_Verso"));
+			Assert.Equal("[-1 * x] = a", PlayLevel.Line());
+			PlayLevel.Click(run, Card(run, "x"));
+			Assert.Equal("[-1 * x] = a", PlayLevel.Line());
+			Assert.Equal("1/4", PlayLevel.Moves(run));
+		}
+	}
+
+	[Fact]
+	public void EqualTermDroppedOnAnotherAddsTheirCounts() {
+		// x + x = 2·a
+		using (GameRun run = PlayLevel.Open(4, 0)) {
+			Drag(run, Card(run, "x", 1), Card(run, "x", 0));
+			Assert.Equal("[2 * x] = [2 * a]", PlayLevel.Line());
+			Assert.Equal("1/6", PlayLevel.Moves(run));
+		}
+	}
+
+	[Fact]
+	public void CardDroppedElsewhereOnItsBoardMovesThereForNoMove() {
+		// x + a = b
+		using (GameRun run = PlayLevel.Open(0, 1)) {
+			Vector2 spot = new Vector2(200, 450);
+			Drag(run, Card(run, "x"), spot);
+			Assert.True(run.Find("Images/Cartes/Pokemon/x").Rect.Contains(spot));
+			Assert.Equal("x + a = b", PlayLevel.Line());
+			Assert.Equal("0/2", PlayLevel.Moves(run));
+			// Dropped on the other board, it stays on its own.
+			Drag(run, Card(run, "x"), new Vector2(700, 450));
+			Assert.True(run.Find("Images/Cartes/Pokemon/x").Rect.Contains(spot));
+		}
+	}
 }

@@ -36,8 +36,10 @@ namespace UnityEngine {
 			Engine.SendToAll("OnApplicationQuit", false);
 			Host.AddEvent("quit");
 		}
-		/// <summary>No renderer: writes the last frame's draw list, one item a line.</summary>
-		/// <summary>Captures the frame being drawn: its draw list is written once the frame is complete.</summary>
+		/// <summary>
+		/// No renderer: captures the frame being drawn by writing its draw list, one item a line, once
+		/// the frame is complete.
+		/// </summary>
 		public static void CaptureScreenshot(string _Filename) {
 			Engine.s_PendingCapture = _Filename;
 		}

@@ -5,9 +5,10 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// `dotnet run --project player -- [--data DIR] [SCENE]`: loads SCENE (default Intro) with saves in
-/// DIR, then plays the commands read on standard input, one a line, printing each engine event as
-/// it comes. End of input, or the game quitting, ends it.
+/// `dotnet run --project player -- [--data DIR] [SCENE]`: loads Intro, then SCENE (default Intro)
+/// while Intro has not sent it on, with saves in DIR, then plays the commands read on standard
+/// input, one a line, printing each engine event as it comes. End of input, or the game quitting,
+/// ends it.
 /// </summary>
 public static class Program {
 	const string Usage = "usage: click X Y | drag X1 Y1 X2 Y2 | key NAME | wait S | show";
@@ -32,8 +33,13 @@ public static class Program {
 		Application.persistentDataPath = dataDir;
 		Host.OnEvent += Console.WriteLine;
 		Scenes.Register();
-		Host.LoadScene(scene);
+		// The game starts on Intro, which checks the stop date; SCENE follows unless Intro sent it on.
+		Host.LoadScene("Intro");
 		Host.RunFrames(ReactFrames);
+		if (Application.loadedLevelName == "Intro" && scene != "Intro") {
+			Host.LoadScene(scene);
+			Host.RunFrames(ReactFrames);
+		}
 
 		string line;
 		while (!Host.QuitRequested && (line = Console.ReadLine()) != null) {

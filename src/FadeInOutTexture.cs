@@ -24,13 +24,17 @@ public class FadeInOutTexture: MonoBehaviour {
 	}
 
 	void OnLevelWasLoaded(int _Level) {
-		m_Dir = -1;
+		// A fade-out asked for in the new scene's Awake goes on; a finished one turns to a fade-in.
+		if (m_Dir == 0) {
+			m_Dir = -1;
+		}
 	}
 
 	void Update() {
 		m_Alpha += m_Dir * Time.deltaTime / FadeDuration;
 		if (m_Alpha >= 1f) {
 			m_Alpha = 1f;
+			m_Dir = 0;
 		} else if (m_Alpha <= 0f) {
 			m_Alpha = 0f;
 			m_Dir = 0;

@@ -32,8 +32,12 @@ public class GameRun : IDisposable {
 		PrefMgr.LoadPrefs();
 		PlPlayerMgr.m_CurrentPlayerAvatar = null;
 		Scenes.Register();
-		Host.LoadScene(_Scene);
+		Host.LoadScene("Intro");
 		Wait(1);
+		if (Scene == "Intro" && _Scene != "Intro") {
+			Host.LoadScene(_Scene);
+			Wait(1);
+		}
 	}
 
 	public string Scene { get { return Application.loadedLevelName; } }

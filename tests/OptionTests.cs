@@ -59,9 +59,9 @@ public class OptionTests {
 
 			run.Click(run.Find(Back));
 			Assert.Equal("Intro", run.Scene);
-			Assert.Contains("sound Sons/SndLoop_Game_WhilePlaying vol 1 loop", Host.Events);
 
 			string output = run.RunPlayer("ScOption", "show");
+			Assert.Contains("sound Sons/SndLoop_Game_WhilePlaying vol 1 loop", output);
 			Assert.Contains("guitext \"10\" x=460 y=360", output);
 			Assert.Contains("guitext \"0\" x=460 y=430", output);
 			Assert.Contains("guitext \"Musique\"", output);

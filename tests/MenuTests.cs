@@ -116,6 +116,10 @@ public class MenuTests {
 			WinWithTheDeck(run, "c");
 			run.Click(600, 700);
 			Assert.Equal("ScVictory1", run.Scene);
+			Assert.True(run.Shows("Rate this app"));
+			run.Click(run.Find("Images/Scene/ButRate"));
+			Assert.Equal("url macappstore://itunes.apple.com/app/idAPP_ID_OSX", Host.Events.Last());
+			Assert.Equal("ScVictory1", run.Scene);
 			run.Click(600, 700);
 			Assert.Equal("ScMenuChap", run.Scene);
 			Assert.True(run.Shows("Chapter 2"));
@@ -145,6 +149,7 @@ public class MenuTests {
 			run.Wait(10);
 			run.Click(600, 700);
 			Assert.Equal("ScVictory5", run.Scene);
+			Assert.True(run.Shows("Rate this app"));
 			run.Click(600, 700);
 			Assert.Equal("Intro", run.Scene);
 

@@ -69,21 +69,13 @@ public class OptionTests {
 	}
 
 	[Fact]
-	public void AboutLinksOpenTheirUrlsAndRateFollowsThePlatform() {
+	public void AboutLinksOpenTheirUrlsAndRateOpensTheStorePage() {
 		using (GameRun run = new GameRun("ScAbout")) {
 			Assert.True(run.Shows("Version: " + PrefMgr.GetFullVersionNumber()));
 			run.Click(run.Find("Images/Scene/Privacy"));
 			Assert.Equal("url http://vendor.example/privacy", Host.Events.Last(e => e.StartsWith("url ")));
 
 			run.Click(run.Find("Images/Scene/Rate"));
-			Assert.Single(Host.Events, e => e.StartsWith("url "));
-			try {
-				Application.platform = RuntimePlatform.OSXPlayer;
-				run.Click(run.Find("Images/Scene/Rate"));
-			}
-			finally {
-				Application.platform = RuntimePlatform.WindowsPlayer;
-			}
 			Assert.Equal("url macappstore://itunes.apple.com/app/idAPP_ID_OSX", Host.Events.Last());
 		}
 	}
@@ -103,7 +95,6 @@ public class OptionTests {
 			// The title page loads the default player the victory screen records the win for.
 			Host.LoadScene("ScVictory2");
 			run.Wait(1);
-			Assert.False(run.Shows("Images/Scene/ButRate"));
 			run.Click(run.Find("Images/Scene/ButFacebook"));
 			string url = Host.Events.Last(e => e.StartsWith("url "));
 			Assert.StartsWith("url https://www.facebook.com/dialog/feed?app_id=YOUR_FACEBOOK_APP_ID", url);

@@ -9,7 +9,7 @@ namespace UnityEngine {
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 		internal static LogCallback s_LogCallback;
 
-		public static RuntimePlatform platform { get; set; } = RuntimePlatform.WindowsPlayer;
+		public static RuntimePlatform platform { get; set; } = RuntimePlatform.OSXPlayer;
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 		public static bool isWebPlayer { get { return false; } }
 		public static bool isEditor { get { return false; } }
@@ -55,12 +55,11 @@ namespace UnityEngine {
 		public static void RegisterLogCallback(LogCallback _Handler) { s_LogCallback = _Handler; }
 	}
 
-	/// <summary>Log and LogWarning are kept in a list; errors and exceptions are also host events.</summary>
+	/// <summary>Logs are kept in a list; errors and exceptions are also host events.</summary>
 	public static class Debug {
 		internal static List<string> s_Log = new List<string>();
 
 		public static void Log(object _Message) { Write(_Message + "", "", LogType.Log); }
-		public static void LogWarning(object _Message) { Write(_Message + "", "", LogType.Warning); }
 		public static void LogError(object _Message) { Write(_Message + "", "", LogType.Error); }
 		public static void LogException(System.Exception _Exception) {
 			Write(_Exception.GetType().Name + ": " + _Exception.Message, _Exception.StackTrace ?? "", LogType.Exception);

@@ -103,12 +103,11 @@ namespace UnityEngine {
 		}
 	}
 
-	/// <summary>Anchored at its top-left at transform.position (viewport units) plus pixelOffset.</summary>
+	/// <summary>Anchored at its top-left at transform.position (viewport units).</summary>
 	public class GUIText: GUIElement {
 		Material m_Material;
 		public string text { get; set; } = "";
 		public Font font { get; set; }
-		public Vector2 pixelOffset { get; set; }
 		/// <summary>Unset, it is the font's material (shared, as in Unity).</summary>
 		public Material material {
 			get { return m_Material ?? (font != null ? font.material : (m_Material = new Material())); }
@@ -117,7 +116,7 @@ namespace UnityEngine {
 		public override Rect GetScreenRect() {
 			Vector3 p = transform.position;
 			Vector2 size = GUI.s_DefaultSkin.label.CalcSize(new GUIContent(text));
-			float x = p.x * Screen.width + pixelOffset.x, top = p.y * Screen.height + pixelOffset.y;
+			float x = p.x * Screen.width, top = p.y * Screen.height;
 			return new Rect(x, top - size.y, size.x, size.y);
 		}
 	}

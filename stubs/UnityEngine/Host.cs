@@ -52,9 +52,7 @@ namespace UnityEngine {
 		public static void MouseMove(float _X, float _Y) { Engine.s_InputQueue.Add(new object[] { "move", _X, _Y }); }
 		public static void MouseUp(float _X, float _Y) { Engine.s_InputQueue.Add(new object[] { "up", _X, _Y }); }
 		/// <summary>GetKeyDown is true in the next frame only.</summary>
-		public static void KeyDown(KeyCode _Key) { Engine.s_InputQueue.Add(new object[] { "key", _Key, Shift }); }
-		/// <summary>Upper-case letters for TextArea typing.</summary>
-		public static bool Shift;
+		public static void KeyDown(KeyCode _Key) { Engine.s_InputQueue.Add(new object[] { "key", _Key }); }
 
 		/// <summary>The last complete frame's items.</summary>
 		public static List<DrawItem> DrawList { get { return Engine.s_DrawList; } }

@@ -100,7 +100,7 @@ namespace UnityEngine {
 		ChineseSimplified, Danish, English, French, German, Korean, Norwegian, Portuguese, Russian, Spanish, Swedish
 	}
 
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+	public enum ScaleMode { ScaleToFit }
 
 	public enum TextureFormat { ARGB32 }
 
@@ -143,6 +143,5 @@ namespace UnityEngine {
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
 		public static float fixedTime { get; internal set; }
-		public static float fixedDeltaTime { get { return 0.02f; } }
 	}
 }

@@ -38,8 +38,8 @@ public class MthTutoMgr {
 			return;
 		}
 		m_TutoName = _TutoName;
+		// The next FixedUpdate shows the step, so a tap that restarts the tutorial can't take it down.
 		m_Step = -1;
-		FollowBoard();
 	}
 
 	public void EndTuto() {

@@ -176,7 +176,10 @@ public class PlPlayerMgr
     private static void SetStatusFiles(List<string> _Files)
     {
         // SetStringList stores nothing for an empty list, so the last removal deletes the key.
-        if (_Files.Count == 0) PreviewLabs.PlayerPrefs.DeleteKey("Players");
+        if (_Files.Count == 0)
+        {
+            PreviewLabs.PlayerPrefs.DeleteKey("Players");
+        }
         PlayerPrefsX.SetStringList("Players", _Files);
     }
 

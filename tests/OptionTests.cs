@@ -154,6 +154,7 @@ public class OptionTests {
 			run.Drag(run.Find("Images/Cartes/Pokemon/a"), run.Find("Images/Cartes/Pokemon/a_Verso"));
 			run.Click(512, 600);
 			run.Click(run.Find("Images/Fx/BTNUndo"));
+			run.Click(512, 600);
 			run.Click(run.Find("Images/Fx/BTN04"));
 			run.Click(512, 600);
 			run.Drag(run.Find("Images/Cartes/Pokemon/a"), run.Find("Images/Cartes/Pokemon/a_Verso"));

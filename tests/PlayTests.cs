@@ -155,6 +155,15 @@ public class PlayTests {
 			PlayLevel.Drag(run, Card(run, "a"), Card(run, "a_Verso"));
 			Assert.Equal("x + 0 = b", PlayLevel.Line());
 			Assert.True(text("Tap the 0"));
+			// Undo back to the start shows the first text again, until a tap.
+			run.Click(512, 600);
+			run.Click(run.Find("Images/Fx/BTNUndo"));
+			Assert.Equal("x + a + -a = b", PlayLevel.Line());
+			run.Wait(2);
+			Assert.True(text("Drag a card"));
+			run.Click(512, 600);
+			Assert.False(text("Drag a card"));
+			Assert.True(run.Shows("Images/Fx/Tap"));
 		}
 	}
 }

@@ -49,6 +49,10 @@ public class RuleTests {
 			Assert.Equal("x + 0 = 7 + -4", PlayLevel.Line());
 			Assert.Equal("4/4", PlayLevel.Moves(run));
 			Assert.False(run.Shows("Images/Fx/gauffre"));
+			// The guided move, refusals included, is one undo step.
+			run.Click(run.Find("Images/Fx/BTNUndo"));
+			Assert.Equal("x + 4 = 7", PlayLevel.Line());
+			Assert.Equal("0/4", PlayLevel.Moves(run));
 		}
 	}
 
@@ -66,6 +70,10 @@ public class RuleTests {
 			rules.SetRuleAttribute("DeckToMult", true, false);
 			Drag(run, Card(run, "a", -1), Card(run, "x") + new Vector2(64, 0));
 			Assert.Equal("[x * a / a] = [b * Gauffre]", PlayLevel.Line());
+			// Undo drops the half-done move first.
+			run.Click(run.Find("Images/Fx/BTNUndo"));
+			Assert.Equal("[x / a] = b", PlayLevel.Line());
+			Drag(run, Card(run, "a", -1), Card(run, "x") + new Vector2(64, 0));
 			Drag(run, Card(run, "a", -1), Card(run, "Gauffre"));
 			Assert.Equal("[x * a / a] = [b * a]", PlayLevel.Line());
 			Assert.Equal("1/3", PlayLevel.Moves(run));
@@ -114,36 +122,6 @@ public class RuleTests {
 	}
 
 	[Fact]
-	public void UndoGivesBackTheEarlierLineAndMoveCount() {
-		MthCardBk.Start();
-		MthCardCardBank.Start();
-		IDictionary levels = (IDictionary)MiniJSON.Json.Deserialize(((TextAsset)Resources.Load("LevelAppStore/Chapter1")).text);
-		IDictionary level = (IDictionary)((IList)levels["levels"])[1];
-		MthLevelPto pto = MthLevelPto.BuildFromJson((IDictionary)level["config"], "Chapter1", "01");
-		MthCardLineList history = new MthCardLineList(new Vector2());
-		history.Start((MthCardLine)pto.m_EqtLine.Clone());
-		// A refused action counts but makes no step.
-		history.AddOneMove();
-		history.PutEqtLineInMemory();
-		Assert.False(history.CanUndo());
-		history.GetEqtLine().m_LeftSide.m_LEqtGroupElt.RemoveAt(1);
-		history.AddOneMove();
-		history.PutEqtLineInMemory();
-		// A guided move half done is dropped first.
-		history.GetEqtLine().m_RightSide.m_LEqtGroupElt.Clear();
-		history.AddOneMove();
-		history.CurrentHasChanged();
-		history.UndoEqtLine();
-		Assert.Equal(1, history.GetEqtLine().m_LeftSide.Count());
-		Assert.Equal(1, history.GetEqtLine().m_RightSide.Count());
-		Assert.Equal(2, history.GetNbMove());
-		history.UndoEqtLine();
-		Assert.True(history.GetEqtLine().m_LeftSide.IsIdentic(pto.m_EqtLine.m_LeftSide));
-		Assert.Equal(1, history.GetNbMove());
-		Assert.False(history.CanUndo());
-	}
-
-	[Fact]
 	public void WinNeedsTheOneXCardAloneAndPositiveOnASide() {
 		using (GameRun run = PlayLevel.Open(0, 1)) {
 			MthLevelInst level = MainScript.m_Instance.m_LevelInst;
@@ -181,6 +159,7 @@ public class RuleTests {
 			PlayLevel.Click(run, Card(run, "1"));
 			Assert.Equal("[1 / a] = [b * x]", PlayLevel.Line());
 			Assert.Equal("1/2", PlayLevel.Moves(run));
+			Assert.False(run.Shows("Images/Fx/BTNUndo"));
 			Assert.Contains(Host.Events, e => e.Contains("Sons/SndEff_A_WrongSolution_tuer1"));
 		}
 	}

@@ -32,14 +32,7 @@ public static class Program {
 		Directory.CreateDirectory(dataDir);
 		Application.persistentDataPath = dataDir;
 		Host.OnEvent += Console.WriteLine;
-		Scenes.Register();
-		// The game starts on Intro, which checks the stop date; SCENE follows unless Intro sent it on.
-		Host.LoadScene("Intro");
-		Host.RunFrames(ReactFrames);
-		if (Application.loadedLevelName == "Intro" && scene != "Intro") {
-			Host.LoadScene(scene);
-			Host.RunFrames(ReactFrames);
-		}
+		Start(scene);
 
 		string line;
 		while (!Host.QuitRequested && (line = Console.ReadLine()) != null) {
@@ -47,6 +40,20 @@ public static class Program {
 			if (words.Length > 0) {
 				Run(words);
 			}
+		}
+	}
+
+	/// <summary>
+	/// Starts as the game does: on Intro, which checks the stop date, then on _Scene unless Intro
+	/// sent it on.
+	/// </summary>
+	public static void Start(string _Scene) {
+		Scenes.Register();
+		Host.LoadScene("Intro");
+		Host.RunFrames(ReactFrames);
+		if (Application.loadedLevelName == "Intro" && _Scene != "Intro") {
+			Host.LoadScene(_Scene);
+			Host.RunFrames(ReactFrames);
 		}
 	}
 

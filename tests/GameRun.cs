@@ -31,13 +31,7 @@ public class GameRun : IDisposable {
 		GOMusicMgr.AddSoundEffectVol(-1);
 		PrefMgr.LoadPrefs();
 		PlPlayerMgr.m_CurrentPlayerAvatar = null;
-		Scenes.Register();
-		Host.LoadScene("Intro");
-		Wait(1);
-		if (Scene == "Intro" && _Scene != "Intro") {
-			Host.LoadScene(_Scene);
-			Wait(1);
-		}
+		Program.Start(_Scene);
 	}
 
 	public string Scene { get { return Application.loadedLevelName; } }

@@ -105,7 +105,7 @@ public class MthCardGroupMult : MthCardGroupBase
         float epBarre = 0;
         for (int k = 0; k <= 1; k++)
         {
-            if ((k == 0) && (m_LRect[1].Count > 0))
+            if ((k == 0) && (m_LRect[0].Count > 0) && (m_LRect[1].Count > 0))
             {
                 // Bar thickness measured from the gap between the first numerator and first
                 // denominator rectangles, so numerator zones stretch down across the bar.
@@ -145,17 +145,17 @@ public class MthCardGroupMult : MthCardGroupBase
                 m_LRInter[k].Add(rect);
             }
             else
-                if (k == 1)//on traite le cas du denominateur vide => une case en longueur du numerateur
-                {
-                    // An empty denominator still gets one zone, placed under the numerator and as
-                    // wide as the whole numerator row; this reads m_LRect[0][0] and needs at least
-                    // one numerator card.
-                    rect = m_LRect[0][0];
-                    rect.y += rect.height;
-                    int nbInter = m_LRect[0].Count;
-                    rect.width = m_LRect[0][nbInter - 1].x - rect.x + m_LRect[0][nbInter - 1].width;
-                    m_LRInter[k].Add(rect);
-                }
+            {
+                //on traite le cas d'une ligne vide => une case en longueur de l'autre ligne
+                // An empty row still gets one zone, placed across the bar from the other row and
+                // as wide as that whole row; this reads m_LRect[1 - k][0] and needs at least one
+                // card in the other row.
+                rect = m_LRect[1 - k][0];
+                rect.y += (k == 1) ? rect.height : -rect.height;
+                int nbInter = m_LRect[1 - k].Count;
+                rect.width = m_LRect[1 - k][nbInter - 1].x - rect.x + m_LRect[1 - k][nbInter - 1].width;
+                m_LRInter[k].Add(rect);
+            }
         }
 
         //equilibre des contours : le contour doit toujours englober le bord de la plus petite des fractions
@@ -573,8 +573,9 @@ public class MthCardGroupMult : MthCardGroupBase
         if (this.IsIdentic(_src))
             return true;
 
-        // Past the identity check, _src is cast to a product; a card of any other type throws
-        // InvalidCastException.
+        // Past the identity check, a card that is not a product is not the same value.
+        if (_src.GetType() != typeof(MthCardGroupMult))
+            return false;
         MthCardGroupMult gm = (MthCardGroupMult)_src;
 
         if (gm.CountPositiv() != this.CountPositiv())
@@ -662,9 +663,8 @@ public class MthCardGroupMult : MthCardGroupBase
                 }
             }
 
-            // Every factor of _src other than ±1 must pair with at least one unpaired factor of
-            // this product on the same side of the bar. One src factor can claim several equal
-            // left factors, because the inner loop does not stop after a match.
+            // Every factor of _src other than ±1 must pair with one unpaired factor of this
+            // product on the same side of the bar; the inner loop stops at the first match.
             hasComparedAValue = false;
             for (int i = 0; i < this.m_LEqtGroupElt.Count; i++)
             {
@@ -686,6 +686,7 @@ public class MthCardGroupMult : MthCardGroupBase
 
                         //valeur trouvee
                         LEltLeftHadFound[i] = true;
+                        break;
                     }
                 }
             }
@@ -784,13 +785,12 @@ public class MthCardGroupMult : MthCardGroupBase
         }
 
         // A product of exactly 1 adds no card. The merged card always goes at the end, in the
-        // numerator, carrying |product|; a negative product goes below the bar as a positive
-        // number.
+        // numerator, carrying the product with its sign, e.g. -6 as the card 6 turned over.
         if (nFloat != 1)
         {
             MthCardGroupBase.EqtGroupElt elt = new MthCardGroupBase.EqtGroupElt();
-            elt.m_Value = new MthCardEltNum(Math.Abs(nFloat), cardType);//signe n'importe quoi car une multiplication est "a la bourrin"
-            elt.m_Positiv = nFloat > 0;
+            elt.m_Value = new MthCardEltNum(nFloat, cardType);
+            elt.m_Positiv = true;
 
             m_LEqtGroupElt.Add(elt); 
         }

@@ -91,6 +91,13 @@ public class PlayTests {
 			run.Click(512, 600);
 			Assert.Equal("[a * x] = b", PlayLevel.Line());
 			Assert.Equal("0/2", PlayLevel.Moves(run));
+			// An answer holding a factor twice matches the same product in the best solution.
+			MthLevelInst level = MainScript.m_Instance.m_LevelInst;
+			level.m_Pto.m_BestSolution = MthCardDecoder.DecodeAdd("mult(C2,C2)");
+			level.m_EqtLineList.Start(new MthCardLine { m_LeftSide = MthCardDecoder.DecodeAdd("Key"),
+				m_RightSide = MthCardDecoder.DecodeAdd("mult(C2,C2)") });
+			run.Wait(8);
+			Assert.EndsWith("Won stars:3", PlPlayerMgr.m_CurrentPlayer.GetLevelStatus(2, "01").ToString());
 		}
 	}
 

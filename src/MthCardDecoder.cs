@@ -69,10 +69,12 @@ public class MthCardDecoder
                 // On utilise l'implementation de card correspondante
                 MthCardEltStr lTheStr;
                 // The test is on the input card name, such as "N3", not on the equation name; the
-                // Key cards map to "x" and so stay strings.
-                if (lStr.Contains("N"))
+                // Key cards map to "x" and so stay strings, and so does a composite card whose
+                // name holds an N but is no number.
+                float lValue;
+                if (lStr.Contains("N") && float.TryParse(lCorrespondingCard, out lValue))
                 {
-                    lTheStr = new MthCardEltNum(float.Parse(lCorrespondingCard), lCardType);
+                    lTheStr = new MthCardEltNum(lValue, lCardType);
                 }
                 else
                 {

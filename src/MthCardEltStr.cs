@@ -72,12 +72,12 @@ public class MthCardEltStr : MthCardBase
 			m_IsRecto=true;
 		}
 
-		// m_Pto is used without a check here, so an unknown value throws even though only a debug
-		// line is logged above.
+		// m_Pto is used without a check here: MthCardBk.FindCardPto gives a prototype for every
+		// value, a number with no picture of its own taking the generic one.
 		m_Tex=m_Pto.GetTexture(m_IsRecto);
 		if(m_Tex==null)
 		{
-			m_Pto.GetTexture(m_IsRecto);
+			m_Tex=m_Pto.GetTexture(m_IsRecto);
 		}
 		m_DecalCardX=(int)m_Pto.m_DecalCardX;
 		m_DecalCardY=(int)m_Pto.m_DecalCardY;

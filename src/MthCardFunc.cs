@@ -357,7 +357,7 @@ public class MthCardFunc
 			{
 				ege.m_Value.m_WhereLocal.x=0;
 				ege.m_Value.m_WhereLocal.y=0;
-				SetLocalTo0(ege.m_Value);
+				SetChildTo0(ege.m_Value);
 			}
 		}
 	}

@@ -27,13 +27,14 @@ public class RlSnapMgr {
     }
 
     /// <summary>
-    /// Card targets are unflagged but m_LCardTarget itself is not cleared, so it grows over drags.
+    /// Card targets are unflagged and both lists emptied, so the next drag starts with no target.
     /// </summary>
     public static void StopSnap() {
         foreach (MthCardBase mcb in m_LCardTarget) {
             mcb.m_IsSnapPossible = false;
             mcb.m_IsSnapSelected = false;
         }
+        m_LCardTarget.Clear();
         MthBoard.m_SnapPossibleLeft = false;
         MthBoard.m_SnapPossibleRight = false;
         m_LSnapTarget.Clear();

@@ -34,6 +34,23 @@ public class RuleTests {
 	}
 
 	[Fact]
+	public void ATermTurnedIntoAProductIsNoLongerATargetOfALaterDrag() {
+		// x + 1 = 2·3, the deck card -1; dragging the 1 makes the -1 added a target of that drag
+		using (GameRun run = PlayLevel.Open(1, 1)) {
+			MainScript.m_Instance.m_LevelInst.m_RuleMgr.SetRuleAttribute("TurnOnlyCard", true, true);
+			Drag(run, Card(run, "1_Verso", -1), new Vector2(300, 480));
+			Drag(run, Card(run, "1"), new Vector2(150, 450));
+			PlayLevel.Click(run, Card(run, "1_Verso", 0));
+			Drag(run, Card(run, "1_Verso", -1), new Vector2(150, 330));
+			Assert.Equal("x + 1 + [-1 * 1] + -1 = [2 * 3] + -1 + -1", PlayLevel.Line());
+			// A -1 dropped on the product's 1 is only moved in its board.
+			Host.Events.Clear();
+			Drag(run, Card(run, "1_Verso", 1), Card(run, "1", 1));
+			Assert.Contains("sound Sons/SndEff_M_MoveInBoard vol 0.51", Host.Events);
+		}
+	}
+
+	[Fact]
 	public void GuidedDeckCardIsAcceptedOnlyOnTheOtherSide() {
 		// x + 4 = 7, the deck card -4 in guided form
 		using (GameRun run = PlayLevel.Open(1, 2)) {

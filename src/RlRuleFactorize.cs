@@ -140,19 +140,22 @@ public class RlRuleFactorize : RlRuleSnapTargetBase
 		if (m_CardStart.m_Parent.GetType()==typeof(MthCardGroupMult)) {
 			MthCardGroupMult parentSource = (MthCardGroupMult)m_CardStart.m_Parent;
 			// The product leaves the sum before losing the card, and positions are zeroed so it
-			// lays out fresh inside the new group.
+			// lays out fresh inside the new group; it keeps the sign it had in the sum.
+			bool sourcePositiv = m_ParentAdd.CardIsPositiv(parentSource);
 			m_ParentAdd.RemoveChild(parentSource);
 			parentSource.RemoveChild(m_CardStart);
 			SetChildPosToNull(parentSource);
 			SetCardPosToNull(parentSource);
-			generoupedSource.Add(parentSource);
+			generoupedSource.Add(parentSource, sourcePositiv);
 		} else {
+			bool sourcePositiv = m_ParentAdd.CardIsPositiv(m_CardStart);
 			m_ParentAdd.RemoveChild(m_CardStart);
-			generoupedSource.Add(new MthCardEltNum(1, MthCardPto.CardType.Pokemon));
+			generoupedSource.Add(new MthCardEltNum(1, RlRuleMgr.GetPreferedCardType()), sourcePositiv);
 		}
 
 		if (m_RSTFound.m_AssociatedCard.m_Parent.GetType()==typeof(MthCardGroupMult)) {
 			MthCardGroupMult parentTarget = (MthCardGroupMult)m_RSTFound.m_AssociatedCard.m_Parent;
+			bool targetPositiv = m_ParentAdd.CardIsPositiv(parentTarget);
 			m_ParentAdd.RemoveChild(parentTarget);
 			parentTarget.RemoveChild(m_RSTFound.m_AssociatedCard);
 			// The factored group takes the target's place, so its old position is copied before
@@ -161,13 +164,14 @@ public class RlRuleFactorize : RlRuleSnapTargetBase
 			sources.m_WhereLocal.y = parentTarget.m_WhereLocal.y;
 			SetChildPosToNull(parentTarget);
 			SetCardPosToNull(parentTarget);
-			generoupedSource.Add(parentTarget);
+			generoupedSource.Add(parentTarget, targetPositiv);
 		} else 
 		{
 			sources.m_WhereLocal.x = m_RSTFound.m_AssociatedCard.m_WhereLocal.x;
 			sources.m_WhereLocal.y = m_RSTFound.m_AssociatedCard.m_WhereLocal.y;
+			bool targetPositiv = m_ParentAdd.CardIsPositiv(m_RSTFound.m_AssociatedCard);
 			m_ParentAdd.RemoveChild(m_RSTFound.m_AssociatedCard);
-			generoupedSource.Add(new MthCardEltNum(1, RlRuleMgr.GetPreferedCardType()) );
+			generoupedSource.Add(new MthCardEltNum(1, RlRuleMgr.GetPreferedCardType()), targetPositiv);
 		}
 		// m_IsAbove keeps the shared factor on the same side of the bar it was taken from.
 		sources.Add(m_CardStart, m_IsAbove);

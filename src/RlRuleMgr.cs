@@ -310,10 +310,6 @@ public class RlRuleMgr
 			{
 				m_CardDrag = _Card.Clone();
 			}
-			else
-			{
-				m_CardDrag.m_WhereLocal = _Card.m_WhereGlobal;
-			}
 			// The x and y are copied field by field so that a card that already existed gets its
 			// size kept while its position moves.
 			m_CardDrag.m_WhereLocal.x = _Card.m_WhereGlobal.x;
@@ -415,8 +411,6 @@ public class RlRuleMgr
                         DebugMgr.RegisterRuleExecute(m_NonAutoRule, _Evt, "ExecuteNonAutoDragEnd");
                         if (m_NonAutoRule.IsNonAutoFinished())
                             this.SetNonAutoMode(null);
-                        else
-                            NonAutoRefuseAction(_Evt);
                     }
                     else
                     {

@@ -76,6 +76,7 @@ public class RlRuleTurnOnlyCard: RlRuleBase {
                 // The board entry now holds the group, so the card is only reachable through the
                 // group.
                 eqt.m_Value = cgm;
+                cgm.m_Parent = m_Board;
             }
         }
 

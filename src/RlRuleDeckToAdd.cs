@@ -409,8 +409,7 @@ public class RlRuleDeckToAdd : RlRuleBase
 	///////////////////////////////////////////////////////////////////////
 	public override bool ExecuteNonAutoSnappingDragEnd(MouseUtil.Evt _Evt, MthCardBase _Card)
 	{
-		// In this path a move is counted at entry, and the opposite-value branch counts a second
-		// one.
+		// In this path a move is counted at entry, once for whichever branch completes the move.
 		MthLevelInst.AddAMove();
 
 		m_CardStart.m_IsPhantom = false;
@@ -441,8 +440,6 @@ public class RlRuleDeckToAdd : RlRuleBase
 			m_DeckCardWantsToGo.EndAction();		//on annule l'action
 				
 			m_IsNonAutoFinished = true;
-			
-			MthLevelInst.AddAMove();
 
 			return true;
 		}

@@ -374,6 +374,9 @@ public class RlRuleDeckToMultOrDiv : RlRuleSnapTargetBase
     // ------------------
     public override void ExecuteDragMove(MouseUtil.Evt _Evt, ref int _PriorityFound)
     {
+        // Not snapped yet, so the next snap starts with a first frame again.
+        m_FirstDrawOf_RSTFound = true;
+
         // A snap already found with priority above 5 wins, and this rule does nothing.
         if (_PriorityFound > 5)
         {

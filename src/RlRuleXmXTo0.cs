@@ -146,11 +146,11 @@ public class RlRuleXmXTo0: RlRuleBase {
 
   public override bool ExecuteSnappingDragEnd(MouseUtil.Evt _Evt, MthCardBase _Card)
   {
-      // The move is counted here even when the drop is then refused.
-      MthLevelInst.AddAMove ();
       m_CardStart.m_IsPhantom = false;
 
+      // The move is counted only when the drop is accepted.
       if (CardCanAcceptDraggedCard(_Card)) {
+          MthLevelInst.AddAMove ();
           ShowSolution(_Card);
           return true;
       }

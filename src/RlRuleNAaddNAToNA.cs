@@ -188,6 +188,7 @@ public class RlRuleNAaddNAToNA : RlRuleSnapTargetBase
 		m_CardStart = null;
 		
 		StartSnapTarget();
+		m_LRootScalar.Clear();
 		
 		if(_Card == null)
 		{

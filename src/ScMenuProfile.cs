@@ -34,6 +34,8 @@ public class ScMenuProfile : ScBase
 	
 	int				m_Selected = 0;
 	int				m_AvatarPage = 0;
+	// Set by the first tap on an avatar in the Edit menu; from then on the name is checked each frame.
+	bool			m_AvatarPicked = false;
 	
 	string			m_NewName="new";
 	
@@ -196,20 +198,18 @@ public class ScMenuProfile : ScBase
     {
 		bool NewSelected = false;
 		
-		// A tap on a slot that is already selected does not count as a new selection.
+		// A tap on a slot counts as a selection even when the slot is already selected, as the
+		// first one is at start.
 		for(int i=0; i<8; i++ )
 		{
 			if( MouseFinger.TestButtonDown( m_AGTAvatar[i] ) )
 			{
-				if (m_Selected!=i)
-				{
-					m_Selected=i;
-					NewSelected=true;
-				}
+				m_Selected=i;
+				NewSelected=true;
 			}
 		}
 		
-		if (NewSelected)
+		if (NewSelected || m_AvatarPicked)
 		{
 			switch(m_WhichMenu)
 			{
@@ -226,8 +226,9 @@ public class ScMenuProfile : ScBase
 				}
 				break;
 			case MenuProfile.Edit:
-				// The name is checked only when a new avatar slot is picked, and the check also
-				// removes forbidden characters from it.
+				// The name is checked each frame once an avatar slot is picked, so Play follows the
+				// typed name; the check also removes forbidden characters from it.
+				m_AvatarPicked = true;
 				if (IsAValidName(ref m_NewName))
 				{
 					// Grey marks the button as active; UpdateButtonEdit and UpdateButtonSelect

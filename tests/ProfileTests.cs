@@ -133,11 +133,19 @@ public class ProfileTests {
 	public void LegacyScreensCreateAPlayerWithThePictureTappedThenSelectIt() {
 		using (GameRun run = new GameRun()) {
 			run.Click(run.Find("Images/Scene/ButProfile"));
-			run.Click(Slots()[1]);
+			// The first slot is selected at start; a tap on it counts all the same.
+			run.Click(Slots()[0]);
 			run.Click(run.Find("Images/Scene/BtnEdit"));
 			Assert.Equal("ScProfileEdit", run.Scene);
+			run.Click(Slots()[0]);
+			Assert.Equal(1, run.Find("Play").Color.r);
 			run.Click(run.Find("new"));
-			foreach (KeyCode key in new[] { KeyCode.Backspace, KeyCode.Backspace, KeyCode.Backspace, KeyCode.C, KeyCode.A, KeyCode.T }) {
+			// Play then follows the name: a cleared name turns it off.
+			foreach (KeyCode key in new[] { KeyCode.Backspace, KeyCode.Backspace, KeyCode.Backspace }) {
+				run.Key(key);
+			}
+			Assert.True(run.Find("Play").Color.r < 1);
+			foreach (KeyCode key in new[] { KeyCode.C, KeyCode.A, KeyCode.T }) {
 				run.Key(key);
 			}
 			run.Click(run.Find("Images/Scene/BtnRight"));

@@ -59,11 +59,11 @@ public class PlPlayerStatus
 		// status spécial test
 		GetLevelStatus(0, "00")
 				.SetWon(2);
-		GetLevelStatus(0, "01")
+		GetOrCreateLevelStatus(0, "01")
 				.SetWon(2);
-		GetLevelStatus(0, "10")
+		GetOrCreateLevelStatus(0, "10")
 				.SetWon(2);
-		GetLevelStatus(0, "11")
+		GetOrCreateLevelStatus(0, "11")
 				.SetWon(2);
 	}
 
@@ -274,12 +274,12 @@ public class PlPlayerStatus
 
 	/// <summary>
 	/// A chapter opens only once the previous chapter has m_LastLevelWon set; chapter 0 and
-	/// chapters that are already open are left alone.
+	/// chapters that are already open or won are left alone.
 	/// </summary>
 	public void VerifyChapterUnlock(int _NumChapter)
 	{
 		ChapterStatus chapter = GetOrCreateChapterStatus(_NumChapter);
-		if (_NumChapter == 0 || chapter.IsOpen())
+		if (_NumChapter == 0 || !chapter.IsLocked())
 		{
 			return;
 		}

@@ -32,6 +32,9 @@ public class ScAbout: ScBase {
 	}
 
 	private void Update() {
+		if (LeavingScene()) {
+			return;
+		}
 		if (HandleOnScBackButton()) {
 			return;
 		}

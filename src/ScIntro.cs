@@ -115,7 +115,8 @@ public class ScIntro : ScBase
       if (MouseFinger.TestButtonDown(m_ActionFirstPage.m_ButQuit.guiTexture) == true)
       {
         GOMusicMgr.PlayClip2D("Sons/click_sound", 1);
-        OnApplicationQuit();
+        // The quit message then records the stats and ends the page action, once.
+        Application.Quit();
       }
     }
 

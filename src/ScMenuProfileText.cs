@@ -238,7 +238,7 @@ public class ScMenuProfileText
 		}
 
 		// The 29th key (at index 28) toggle min/maj
-		if( m_Text.Length > 0 && MouseFinger.TestButtonUp(m_LRKey[28]) )
+		if( MouseFinger.TestButtonUp(m_LRKey[28]) )
 		{
 			m_KeyMajuscule = !m_KeyMajuscule;						// toggle caps
 		}

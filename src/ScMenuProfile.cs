@@ -142,7 +142,7 @@ public class ScMenuProfile : ScBase
 	/// <summary>
 	/// Characters that are removed from a profile name before it is checked.
 	/// </summary>
-	char[] ForbiddenChar = new char[]  {';','=','+','<','>','|','"','[',']','\'','<','>','|','\\','/',':','*','?','\t',};
+	char[] ForbiddenChar = new char[]  {';','=','+','<','>','|','"','[',']','\'','<','>','|','\\','/',':','*','?','\t','\n',};
 	
 	// on lit un string et on enleve tous les caractères interdits
 	void RemoveAllForbiddenChar(ref string _Name)

@@ -133,7 +133,7 @@ public class DplMgr {
             }
             if (m_R.x + m_R.width > _Board.x + _Board.width)
             {
-                m_InfRight += m_FactBoard * (m_R.x + m_R.width - _Board.x - _Board.width - m_EcartBoardMini);
+                m_InfRight += m_FactBoard * (m_R.x + m_R.width - _Board.x - _Board.width + m_EcartBoardMini);
             }
         }
         void AddBoardInfluenceY(Rect _Board)
@@ -144,7 +144,7 @@ public class DplMgr {
             }
             if (m_R.y + m_R.height > _Board.y + _Board.height)
             {
-                m_InfBottom += m_FactBoard * (m_R.y + m_R.height - _Board.y - _Board.height - m_EcartBoardMini);
+                m_InfBottom += m_FactBoard * (m_R.y + m_R.height - _Board.y - _Board.height + m_EcartBoardMini);
             }
         }
         public void AddBoardInfluence(Rect _Board)
@@ -179,10 +179,11 @@ public class DplMgr {
         void AddCardInfluenceY(ref float InterTop, ref float InterBottom, Rect _Neighbour, bool _IsAfterInList)
         {
             float _NInterRight;
-            // The tie test uses the x centres, as in the x version, but with the list order
-            // reversed.
+            // Equal y centres are broken by list order, reversed from the x version, only when the
+            // x centres are equal too, so a row of cards at one height stays level.
             if (m_R.y + m_R.height / 2 < _Neighbour.y + _Neighbour.height / 2
-                || ((m_R.x + m_R.width / 2 == _Neighbour.x + _Neighbour.width / 2) && !_IsAfterInList)
+                || ((m_R.y + m_R.height / 2 == _Neighbour.y + _Neighbour.height / 2)
+                    && (m_R.x + m_R.width / 2 == _Neighbour.x + _Neighbour.width / 2) && !_IsAfterInList)
                 )
             {
                 _NInterRight = m_R.y + m_R.height - _Neighbour.y + m_EcartCardMini;

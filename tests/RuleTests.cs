@@ -244,6 +244,18 @@ public class RuleTests {
 			// Dropped on the other board, it stays on its own.
 			Drag(run, Card(run, "x"), new Vector2(700, 450));
 			Assert.True(run.Find("Images/Cartes/Pokemon/x").Rect.Contains(spot));
+			// Dropped below another card on its vertical line and clear of it, it stays; dropped
+			// across the board's right or bottom edge (484, 592), it comes back in as far as the
+			// gap the cards keep (30 here).
+			Drag(run, Card(run, "x"), new Vector2(110, 130));
+			Drag(run, Card(run, "a"), new Vector2(110, 400));
+			Assert.Equal(new Vector2(110, 400), Card(run, "a"));
+			Drag(run, Card(run, "x"), new Vector2(470, 300));
+			Rect r = run.Find("Images/Cartes/Pokemon/x").Rect;
+			Assert.True(r.x + r.width * 72 / 128 <= 454, r.ToString());
+			Drag(run, Card(run, "x"), new Vector2(200, 585));
+			r = run.Find("Images/Cartes/Pokemon/x").Rect;
+			Assert.True(r.y + r.height * 72 / 128 <= 562, r.ToString());
 		}
 	}
 }

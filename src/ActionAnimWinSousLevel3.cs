@@ -73,9 +73,9 @@ public class ActionAnimWinSousLevel3 : ActionAnimWinSousLevel
 				string text = TextMgr.GetLocalisedWord("Play.UselessCard");
 				Vector2 size = FontMgr.GetFontTitle(fontSize).label.CalcSize(new GUIContent(text));
 				
-				// Subtracting the full text size puts the label above and to the left of the
+				// Half the text width and its full height put the label centred just above the
 				// card's centre.
-				Vector2 posTopCenter = posCenter - size;
+				Vector2 posTopCenter = posCenter - new Vector2(size.x / 2, size.y);
 				
 				ActionSerie actionSrie = new ActionSerie();
 				++numWrong;

@@ -63,13 +63,13 @@ public class ActionSerie : ActionBase
     CurrentAction = -1;
   }
   /// <summary>
-  /// Takes the last action out of the count but leaves it in the list. If the current index falls
-  /// outside the new count, the serie stops.
+  /// Takes the last action out of the count and the list. If the current index falls outside the
+  /// new count, the serie stops.
   /// </summary>
   public void RemoveLastAction()
   {
     if( NbAction > 0 )
-      NbAction--;
+      AAction.RemoveAt(--NbAction);
     if( CurrentAction >= NbAction )
       CurrentAction = -1;
   }

@@ -235,6 +235,8 @@ public class ActionShowTextureFuzzy : ActionShowTexture
             NewColor = m_TextColor;
         NewColor.a = m_Alpha;
         GUI.color = NewColor;
+        // A draw through a material leaves out GUI.color, so the material takes the tint and fade.
+        m_MaterialFuzzy.color = NewColor;
         Graphics.DrawTexture(GUIUtil.AdaptToScreenR(Pos), m_Tex, m_MaterialFuzzy);
         GUI.color = PrevColor;
 

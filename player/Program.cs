@@ -58,32 +58,32 @@ public static class Program {
 	}
 
 	static void Run(string[] _Words) {
-		float[] n;
+		float[] numbers;
 		KeyCode key;
 		string command = _Words[0];
-		if (command == "click" && Numbers(_Words, 2, out n)) {
-			Host.MouseDown(n[0], n[1]);
+		if (command == "click" && Numbers(_Words, 2, out numbers)) {
+			Host.MouseDown(numbers[0], numbers[1]);
 			Host.RunFrames(1);
-			Host.MouseUp(n[0], n[1]);
+			Host.MouseUp(numbers[0], numbers[1]);
 			Host.RunFrames(ReactFrames);
 		}
-		else if (command == "drag" && Numbers(_Words, 4, out n)) {
-			Host.MouseDown(n[0], n[1]);
+		else if (command == "drag" && Numbers(_Words, 4, out numbers)) {
+			Host.MouseDown(numbers[0], numbers[1]);
 			Host.RunFrames(1);
 			for (int i = 1; i <= DragFrames; i++) {
 				float t = (float)i / DragFrames;
-				Host.MouseMove(n[0] + (n[2] - n[0]) * t, n[1] + (n[3] - n[1]) * t);
+				Host.MouseMove(numbers[0] + (numbers[2] - numbers[0]) * t, numbers[1] + (numbers[3] - numbers[1]) * t);
 				Host.RunFrames(1);
 			}
-			Host.MouseUp(n[2], n[3]);
+			Host.MouseUp(numbers[2], numbers[3]);
 			Host.RunFrames(ReactFrames);
 		}
 		else if (command == "key" && _Words.Length == 2 && Enum.TryParse(_Words[1], true, out key)) {
 			Host.KeyDown(key);
 			Host.RunFrames(ReactFrames);
 		}
-		else if (command == "wait" && Numbers(_Words, 1, out n)) {
-			Host.RunSeconds(n[0]);
+		else if (command == "wait" && Numbers(_Words, 1, out numbers)) {
+			Host.RunSeconds(numbers[0]);
 		}
 		else if (command == "show" && _Words.Length == 1) {
 			foreach (DrawItem item in Host.DrawList) {

@@ -14,7 +14,7 @@ public class ActionAnimExplosion : ActionCardBase
 	/// </summary>
 	float m_HowLongStep = .085f;
 	Texture2D m_Tex;
-	Texture2D m_Tex3;
+	Texture2D m_TexNext;
 	Texture2D m_TexEclair;
 	Vector2 m_MiddleScreen;
 	
@@ -60,7 +60,7 @@ public class ActionAnimExplosion : ActionCardBase
 			prefix += "Demi";
 
 		TextureUtil.LoadFromBytes(ref m_Tex, prefix + "/" + ScInfoMgr.m_ATexDragonName[m_KneuStep - 1]);
-		TextureUtil.LoadFromBytes(ref m_Tex3, prefix + "/" + ScInfoMgr.m_ATexDragonName[m_KneuStep]);
+		TextureUtil.LoadFromBytes(ref m_TexNext, prefix + "/" + ScInfoMgr.m_ATexDragonName[m_KneuStep]);
 		// If the full-size texture cannot be loaded, the half-size art is tried instead, and the
 		// zoom is raised to 2 to match it.
 		if (m_Tex == null
@@ -68,7 +68,7 @@ public class ActionAnimExplosion : ActionCardBase
 		{
 			prefix += "Demi";
 			TextureUtil.LoadFromBytes(ref m_Tex, prefix + "/" + ScInfoMgr.m_ATexDragonName[m_KneuStep - 1]);
-			TextureUtil.LoadFromBytes(ref m_Tex3, prefix + "/" + ScInfoMgr.m_ATexDragonName[m_KneuStep]);
+			TextureUtil.LoadFromBytes(ref m_TexNext, prefix + "/" + ScInfoMgr.m_ATexDragonName[m_KneuStep]);
 	        m_DragonZoom = 2;
 		}
 	}
@@ -153,10 +153,10 @@ public class ActionAnimExplosion : ActionCardBase
 		case 12:
 			// The flash texture is loaded only by DoLoad(4) and is not scaled by the dragon zoom.
 			DrawCentered(m_TexEclair, Vector100, 1f);
-			DrawCentered(m_Tex3, new Vector2(1.6f, 1.6f) * m_DragonZoom, 1f);
+			DrawCentered(m_TexNext, new Vector2(1.6f, 1.6f) * m_DragonZoom, 1f);
 			break;
 		case 13:
-			DrawCentered(m_Tex3, new Vector2(2.5f, 2.5f) * m_DragonZoom, 1f);
+			DrawCentered(m_TexNext, new Vector2(2.5f, 2.5f) * m_DragonZoom, 1f);
 			break;
 		case 14:
 			break;
@@ -164,7 +164,7 @@ public class ActionAnimExplosion : ActionCardBase
 		// From frame 14 on, the new form is drawn at its normal size until the action reports done
 		// at frame 15.
 		if (m_CurrentImage >= 14)
-			DrawCentered(m_Tex3, Vector100 * m_DragonZoom, 1f);
+			DrawCentered(m_TexNext, Vector100 * m_DragonZoom, 1f);
 		return m_CurrentImage < 15;
 	}
 
@@ -173,6 +173,6 @@ public class ActionAnimExplosion : ActionCardBase
 		// Only the two dragon textures are freed here; the flash texture loaded through Resources
 		// is kept.
 		TextureUtil.DestroyTex(ref m_Tex);
-		TextureUtil.DestroyTex(ref m_Tex3);
+		TextureUtil.DestroyTex(ref m_TexNext);
 	}
 }

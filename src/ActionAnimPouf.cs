@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// A puff of smoke over a card whose top-left corner is at _Pos (layout units) and whose zoom is
 /// _Zoom: it swells to 1.5 times the card and fades out in _HowLong seconds, tinted by _Color.
-/// The other card effects (ActionAnimKill0, ActionAnimRespawn0) are the same picture over the
+/// The other card effects (ActionAnimKill0, ActionAnimRespawn0) are the same effect over the
 /// card, with their own picture, sizes and fading.
 /// </summary>
 public class ActionAnimPouf: ActionBase {

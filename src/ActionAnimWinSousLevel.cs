@@ -11,8 +11,7 @@ public class ActionAnimWinSousLevel : ActionCardBase
 		whereFinal.x = GUIUtil.IpadScreen.x / 2 - mcb.m_WhereGlobal.width / 2 + mcb.m_DecalCardX / 2;
 		whereFinal.y = GUIUtil.IpadScreen.y / 2 - mcb.m_WhereGlobal.height / 2 + mcb.m_DecalCardY / 2 - 100;
 		
-		ActionCardGoTo theAction = new ActionCardGoTo(mcb, whereFinal, 800);
-		return theAction;
+		return new ActionCardGoTo(mcb, whereFinal, 800);
 	}
 
 	/// <summary>

@@ -28,25 +28,25 @@ public class ActionAnimWinSousLevel1 : ActionAnimWinSousLevel
 		float numSerie = 0;
 		
 		MthCardLine cardLine = MthLevelInst.m_Instance.GetEqtLine();
-		foreach(MthCardGroupBase.EqtGroupElt i in cardLine.m_LeftSide.m_LEqtGroupElt)
+		foreach(MthCardGroupBase.EqtGroupElt eqtGrpElt in cardLine.m_LeftSide.m_LEqtGroupElt)
 		{
-			if (i.m_Value != m_Card)
+			if (eqtGrpElt.m_Value != m_Card)
 			{
 				numSerie += 1.0f;
 				theAction = new ActionSerie();
 				theAction.AddAction(new ActionWait(numSerie  / 10));
-				theAction.AddAction(CreateAnimGoToCenterCurb(i.m_Value));
+				theAction.AddAction(CreateAnimGoToCenterCurb(eqtGrpElt.m_Value));
 				paral.AddAction(theAction);
 			}
 		}
-		foreach(MthCardGroupBase.EqtGroupElt i in cardLine.m_RightSide.m_LEqtGroupElt)
+		foreach(MthCardGroupBase.EqtGroupElt eqtGrpElt in cardLine.m_RightSide.m_LEqtGroupElt)
 		{
-			if (i.m_Value != m_Card)
+			if (eqtGrpElt.m_Value != m_Card)
 			{
 				numSerie += 1.0f;
 				theAction = new ActionSerie();
 				theAction.AddAction(new ActionWait(numSerie  / 10));
-				theAction.AddAction(CreateAnimGoToCenterCurb(i.m_Value));
+				theAction.AddAction(CreateAnimGoToCenterCurb(eqtGrpElt.m_Value));
 				paral.AddAction(theAction);
 			}
 		}

@@ -180,9 +180,9 @@ public class ActionAnimWinSousLevel2 : ActionAnimWinSousLevel
 			// below.
 			if (TheFond.guiTexture.color.a > 0.1f)
 			{
-				Color test = TheFond.guiTexture.color;
-				test.a -= Time.deltaTime;
-				TheFond.guiTexture.color = test;
+				Color color = TheFond.guiTexture.color;
+				color.a -= Time.deltaTime;
+				TheFond.guiTexture.color = color;
 			}
 			if (m_ActionGoto.DoAction() == false)
 			{

@@ -44,11 +44,11 @@ public class ActionAnimWinSousLevel3 : ActionAnimWinSousLevel
 				// Null elements are skipped and add no delay.
 				if (eqtGrpElt == null)
 					continue;
-				ActionSerie actionSrie = new ActionSerie();
+				ActionSerie actionSerie = new ActionSerie();
 				++numSerie;
-				actionSrie.AddAction(new ActionWait(numSerie / 10.0f));
-				actionSrie.AddAction(CreateAnimGoToCenterCurb(eqtGrpElt.m_Value));
-				paral.AddAction(actionSrie);
+				actionSerie.AddAction(new ActionWait(numSerie / 10.0f));
+				actionSerie.AddAction(CreateAnimGoToCenterCurb(eqtGrpElt.m_Value));
+				paral.AddAction(actionSerie);
 
 				if (doneBlurp == false)
 				{
@@ -77,19 +77,19 @@ public class ActionAnimWinSousLevel3 : ActionAnimWinSousLevel
 				// card's centre.
 				Vector2 posTopCenter = posCenter - new Vector2(size.x / 2, size.y);
 				
-				ActionSerie actionSrie = new ActionSerie();
+				ActionSerie actionSerie = new ActionSerie();
 				++numWrong;
 				// Wrong cards start after a 1 s base delay plus the time taken by the correct
 				// cards, then follow each other at 0.3 s intervals.
-				actionSrie.AddAction(new ActionWait(numWrong * .3f + 1f + numSerie / 10.0f));
-				actionSrie.AddAction(ActionPlaySound.CreatePlaySoundDefault("Sons/SndEff_A_WrongSolution-3000"));
-				actionSrie.AddAction(new ActionCardDestroy(card));
+				actionSerie.AddAction(new ActionWait(numWrong * .3f + 1f + numSerie / 10.0f));
+				actionSerie.AddAction(ActionPlaySound.CreatePlaySoundDefault("Sons/SndEff_A_WrongSolution-3000"));
+				actionSerie.AddAction(new ActionCardDestroy(card));
 				ActionShowText actionShow = new ActionShowText(posTopCenter, posTopCenter + new Vector2(0, -100f), FontMgr.Type.Title, fontSize, text, 1f);
 				actionShow.m_UseTextMgr = false;
 				// The text fades to fully transparent as it rises 100 units.
 				actionShow.m_LPosTarget[1].m_Alpha = 0f;
-				actionSrie.AddAction(actionShow);
-				paral.AddAction(actionSrie);
+				actionSerie.AddAction(actionShow);
+				paral.AddAction(actionSerie);
 			}
 		}
 		

@@ -12,7 +12,7 @@ public class ActionShowTap : ActionBase
 
     public static Texture2D m_TexTap = null;
     public static Texture2D m_Tex2Tap;
-    public Vector2 m_Zoom = new Vector2(0.6666667f, 0.6666667f);
+    public Vector2 m_Zoom = new Vector2(2f / 3f, 2f / 3f);
 
     /// <summary>
     /// Loads both tap pictures once into static fields shared by every instance, then wraps a timed
@@ -53,7 +53,6 @@ public class ActionShowTap : ActionBase
     }
     public override bool OnGUI()
     {
-        bool bRes = m_ActionShowTexture.OnGUI();
-        return bRes;
+        return m_ActionShowTexture.OnGUI();
     }
 }

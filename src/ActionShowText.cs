@@ -36,9 +36,8 @@ public class ActionShowText : ActionBase
                           float _HowLong)
     {
         Create(_StartPos, _SkinType, _SkinSize, _Text, _HowLong, Color.clear);
-        PosTarget PT = new PosTarget(_EndPos, _HowLong, 1);
         // Replaces the end key, so the text moves from start to end over _HowLong.
-        m_LPosTarget[1] = PT;
+        m_LPosTarget[1] = new PosTarget(_EndPos, _HowLong, 1);
     }
     public ActionShowText(Vector2 _Pos, FontMgr.Type _SkinType, int _SkinSize, float _StartAlpha, float _EndAlpha,
                           string _Text, float _HowLong)
@@ -64,18 +63,15 @@ public class ActionShowText : ActionBase
         // There are always two keys, at time 0 and at _HowLong, both at _Pos, so plain text stays
         // still.
         m_LPosTarget.Clear();
-        PosTarget PT = new PosTarget(_Pos, 0, 1);
-        m_LPosTarget.Add(PT);
-        PT = new PosTarget(_Pos, _HowLong, 1);
-        m_LPosTarget.Add(PT);
+        m_LPosTarget.Add(new PosTarget(_Pos, 0, 1));
+        m_LPosTarget.Add(new PosTarget(_Pos, _HowLong, 1));
     }
 
     //  Mth For MoveMent
     public void SetStartingPos(Vector2 _P)
     {
         // Only the first key and the current position change; later keys keep their values.
-        PosTarget PT = new PosTarget(_P, 0, 1);
-    m_LPosTarget[0] = PT;
+        m_LPosTarget[0] = new PosTarget(_P, 0, 1);
             m_Pos = _P;
     }
     public void ComputeInter(ref int _iSeg, ref float _InterT, float _T)

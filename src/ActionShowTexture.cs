@@ -3,11 +3,11 @@ using UnityEngine;
 using MapEditor;
 
 //  New Class ActionShowTexture
+/// <summary>
+/// Draws m_Tex scaled by m_Zoom at a position and alpha blended between PosTarget keys.
+/// </summary>
 public class ActionShowTexture : ActionBase
 {
-    /// <summary>
-    /// Draws m_Tex scaled by m_Zoom at a position and alpha blended between PosTarget keys.
-    /// </summary>
     public Texture2D m_Tex;
     public Vector2   m_Pos;
     public Vector2   m_Zoom;
@@ -32,7 +32,7 @@ public class ActionShowTexture : ActionBase
         Vector2 _Pos = new Vector2(_Where.x, _Where.y);
         // Zoom makes the texture fill the rect: a 200x100 rect over a 100x50 texture gives zoom
         // (2, 2).
-        Vector2 _Zoom = new Vector2((float)_Where.width / (float)_Tex.width, (float)_Where.height / (float)_Tex.height);
+        Vector2 _Zoom = new Vector2(_Where.width / _Tex.width, _Where.height / _Tex.height);
 
         Create(_Pos, _Zoom, _Tex, _HowLong, _TextColor);
     }
@@ -68,9 +68,8 @@ public class ActionShowTexture : ActionBase
     //  Mth For MoveMent
     public void SetStartingPos(Vector2 _P)
     {
-      PosTarget PT = new PosTarget(_P, 0, 1);
       // Only the first key and the current position change; later keys keep their values.
-      m_LPosTarget[0] = PT;
+      m_LPosTarget[0] = new PosTarget(_P, 0, 1);
       m_Pos = _P;
     }
 
@@ -149,8 +148,8 @@ public class ActionShowTexture : ActionBase
         pos.y = m_Pos.y;
         // Size is texture pixels times zoom in layout units; AdaptToScreenR converts it to the
         // screen.
-        pos.width = ((float)m_Tex.width) * m_Zoom.x;
-        pos.height = ((float)m_Tex.height) * m_Zoom.y;
+        pos.width = m_Tex.width * m_Zoom.x;
+        pos.height = m_Tex.height * m_Zoom.y;
         Color PrevColor = GUI.color;
         Color NewColor = GUI.color;
         // Color.clear means keep the current GUI color.
@@ -227,8 +226,8 @@ public class ActionShowTextureFuzzy : ActionShowTexture
 
         Pos.x = m_Pos.x;
         Pos.y = m_Pos.y;
-        Pos.width = ((float)m_Tex.width) * m_Zoom.x;
-        Pos.height = ((float)m_Tex.height) * m_Zoom.y;
+        Pos.width = m_Tex.width * m_Zoom.x;
+        Pos.height = m_Tex.height * m_Zoom.y;
         Color PrevColor = GUI.color;
         Color NewColor = GUI.color;
         if (m_TextColor != Color.clear)

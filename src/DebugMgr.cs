@@ -245,12 +245,12 @@ public class DebugMgr
 
         GUI.Label (new Rect (Screen.width/2+80, 388, 300, 60), "Sound:" + GOMusicMgr.m_Instance.ToString());
 
-        RuleExecuteEvt[] _arr2 = m_LastRuleExecutes.ToArray();
+        RuleExecuteEvt[] _rules = m_LastRuleExecutes.ToArray();
         
         GUI.Label (new Rect (Screen.width/2+80, 8, 300, 20), "Last rules:");
 
-        for (int i = 0; i < _arr2.Length; i++) {
-            GUI.Label (new Rect (Screen.width/2+80, 20+i*12, 400, 20), _arr2[i].ToString());
+        for (int i = 0; i < _rules.Length; i++) {
+            GUI.Label (new Rect (Screen.width/2+80, 20+i*12, 400, 20), _rules[i].ToString());
         }
 
         if (m_LastTouchCounts.Count > 0) {
@@ -274,9 +274,7 @@ public class DebugMgr
     {
         StringBuilder strb = new StringBuilder();
         
-        var arr = m_LastTouchCounts.ToArray();
-        
-        foreach(var x in arr)
+        foreach(var x in m_LastTouchCounts.ToArray())
         {
             strb.Append(" ").Append(x);
         }

@@ -10,19 +10,19 @@ public class TextureUtil{
 	
 	/// <summary>
 	/// The texture passed by reference is replaced. If no TextAsset is found under UnityAssetName,
-	/// m_Asset.bytes throws after the old texture has already been destroyed.
+	/// asset.bytes throws after the old texture has already been destroyed.
 	/// </summary>
 	public static void LoadFromBytes(ref Texture2D _Tex,string UnityAssetName)
 	{
 		
-		TextAsset m_Asset = (TextAsset) (Resources.Load(UnityAssetName));
+		TextAsset asset = (TextAsset) (Resources.Load(UnityAssetName));
 		 
 		if (_Tex!=null)
 			Object.Destroy(_Tex);
 		
 		// LoadImage resizes the texture to the decoded image, so 4x4 is only a starting size.
 		_Tex = new Texture2D(4,4,TextureFormat.ARGB32,false);
-		_Tex.LoadImage(m_Asset.bytes);
+		_Tex.LoadImage(asset.bytes);
 	}
 	
 	
@@ -105,7 +105,7 @@ public class WImColor{
 			// Blue rises from 0 in column 0 to (Width-1)/Width in the last column. Red, green and
 			// alpha stay at 1.
 			float x = i%Width;
-			x = x/(float)Width;
+			x = x/Width;
 				m_Map[i] = new Color(1,1,x,1);
 		}
 	}
@@ -260,10 +260,10 @@ public class WImColor{
 	{
 		// Every call allocates a new texture without mipmaps, which the caller owns and must
 		// destroy.
-		Texture2D  m_DynTexture = new Texture2D (Width, Height,TextureFormat.ARGB32,false);
-		m_DynTexture.SetPixels(m_Map);
-		m_DynTexture.Apply();
-		return m_DynTexture;
+		Texture2D  dynTexture = new Texture2D (Width, Height,TextureFormat.ARGB32,false);
+		dynTexture.SetPixels(m_Map);
+		dynTexture.Apply();
+		return dynTexture;
 	}
 	
 

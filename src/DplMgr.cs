@@ -154,31 +154,31 @@ public class DplMgr {
         }
         void AddCardInfluenceX(ref float InterLeft, ref float InterRight, Rect _Neighbour, bool _IsAfterInList)
         {
-            float _NInterRight;
+            float _NInter;
             // The centre decides the side; equal centres are broken by list order so two stacked
             // cards push apart instead of cancelling out.
             if (m_R.x + m_R.width / 2 < _Neighbour.x + _Neighbour.width / 2
                 || ((m_R.x + m_R.width / 2 == _Neighbour.x + _Neighbour.width / 2) && _IsAfterInList)
                 )
             {
-                _NInterRight = m_R.x + m_R.width - _Neighbour.x  +m_EcartCardMini;
-                if (_NInterRight > 0)
+                _NInter = m_R.x + m_R.width - _Neighbour.x  +m_EcartCardMini;
+                if (_NInter > 0)
                 {
-                    InterRight = _NInterRight;
+                    InterRight = _NInter;
                 }
             }
             else
             {
-                _NInterRight = _Neighbour.x + _Neighbour.width + m_EcartCardMini - m_R.x ;
-                if (_NInterRight > 0)
+                _NInter = _Neighbour.x + _Neighbour.width + m_EcartCardMini - m_R.x ;
+                if (_NInter > 0)
                 {
-                    InterLeft = _NInterRight;
+                    InterLeft = _NInter;
                 }
             }
         }
         void AddCardInfluenceY(ref float InterTop, ref float InterBottom, Rect _Neighbour, bool _IsAfterInList)
         {
-            float _NInterRight;
+            float _NInter;
             // Equal y centres are broken by list order, reversed from the x version, only when the
             // x centres are equal too, so a row of cards at one height stays level.
             if (m_R.y + m_R.height / 2 < _Neighbour.y + _Neighbour.height / 2
@@ -186,18 +186,18 @@ public class DplMgr {
                     && (m_R.x + m_R.width / 2 == _Neighbour.x + _Neighbour.width / 2) && !_IsAfterInList)
                 )
             {
-                _NInterRight = m_R.y + m_R.height - _Neighbour.y + m_EcartCardMini;
-                if (_NInterRight > 0)
+                _NInter = m_R.y + m_R.height - _Neighbour.y + m_EcartCardMini;
+                if (_NInter > 0)
                 {
-                    InterBottom = _NInterRight;
+                    InterBottom = _NInter;
                 }
             }
             else
             {
-                _NInterRight = _Neighbour.y + _Neighbour.height + m_EcartCardMini - m_R.y;
-                if (_NInterRight > 0)
+                _NInter = _Neighbour.y + _Neighbour.height + m_EcartCardMini - m_R.y;
+                if (_NInter > 0)
                 {
-                    InterTop = _NInterRight;
+                    InterTop = _NInter;
                 }
             }
         }

@@ -119,8 +119,7 @@ public class GameDataMgr
 
     private string DefaultLevelDesignLoaderKey()
     {
-        string _Folder = "AppStore";
-        return _Folder;
+        return "AppStore";
     }
 
     /// <summary>
@@ -129,10 +128,9 @@ public class GameDataMgr
     /// </summary>
     private string ReadFileText(string _Filename)
     {
-        string _Folder = SelectedLevelDesignLoaderKey();
-        LevelDesignLoader _Loader = GetLevelDesignLoaders()[_Folder];
-        string _Result = _Loader.ReadFileText(_Filename);
-        return _Result;
+        string _Key = SelectedLevelDesignLoaderKey();
+        LevelDesignLoader _Loader = GetLevelDesignLoaders()[_Key];
+        return _Loader.ReadFileText(_Filename);
     }
 
     private interface LevelDesignLoader {

@@ -15,11 +15,9 @@ public class HardwareUtil
 
     private static float ComputeScreenSize(float xdpi, float ydpi)
     {
-        float _xdpi = Screen.width / xdpi;
-        float _ydpi = Screen.height / ydpi;
-        float _screenSize = Mathf.Sqrt(_xdpi * _xdpi + _ydpi * _ydpi);
-
-        return _screenSize;
+        float _widthInches = Screen.width / xdpi;
+        float _heightInches = Screen.height / ydpi;
+        return Mathf.Sqrt(_widthInches * _widthInches + _heightInches * _heightInches);
     }
 
     private static bool isSmallScreenAndroid()
@@ -35,10 +33,10 @@ public class HardwareUtil
                 ydpi = DisplayMetricsAndroid.YDPI;
             }
 
-            float _screenSize2 = ComputeScreenSize(xdpi, ydpi);
+            float _screenSize = ComputeScreenSize(xdpi, ydpi);
             // Diagonal in inches (pixels / dpi); below 6 counts as small. Any failure is logged
             // and treated as not small.
-            return _screenSize2 < 6f;
+            return _screenSize < 6f;
         } catch (System.Exception e) {
             Debug.LogError(e);
         }

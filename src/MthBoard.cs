@@ -32,9 +32,9 @@ public class MthBoard
 
         m_RectDeck.x = lEdge;
         m_RectDeck.y = 640;
-        m_RectDeck.width = 1024 - (lEdge * 2);
+        m_RectDeck.width = GUIUtil.IpadScreen.x - (lEdge * 2);
         // With y at 640 and an edge of 20, the deck height is 768 − 640 − 40 = 88.
-        m_RectDeck.height = 768 - m_RectDeck.y - (2 * lEdge);
+        m_RectDeck.height = GUIUtil.IpadScreen.y - m_RectDeck.y - (2 * lEdge);
     }
 
     // Fonction d'initialisation
@@ -113,19 +113,19 @@ public class MthBoard
         // The point is the centre of a square of side _size; all four corners must be inside, so a
         // card straddling an edge does not count.
         bool lIsUpLeft = IsInBoardRight(new Vector2(_p.x - _size / 2, _p.y - _size / 2));
-        bool lIsV = IsInBoardRight(new Vector2(_p.x + _size / 2, _p.y - _size / 2));
-        bool lIsB = IsInBoardRight(new Vector2(_p.x + _size / 2, _p.y + _size / 2));
+        bool lIsUpRight = IsInBoardRight(new Vector2(_p.x + _size / 2, _p.y - _size / 2));
+        bool lIsDownRight = IsInBoardRight(new Vector2(_p.x + _size / 2, _p.y + _size / 2));
         bool lIsDownLeft = IsInBoardRight(new Vector2(_p.x - _size / 2, _p.y + _size / 2));
-        return lIsUpLeft && lIsV && lIsB && lIsDownLeft;
+        return lIsUpLeft && lIsUpRight && lIsDownRight && lIsDownLeft;
     }
     // Idem sur le board gauche
     public bool IsInBoardLeft(Vector2 _p, float _size)
     {
         bool lIsUpLeft = IsInBoardLeft(new Vector2(_p.x - _size / 2, _p.y - _size / 2));
-        bool lIsV = IsInBoardLeft(new Vector2(_p.x + _size / 2, _p.y - _size / 2));
-        bool lIsB = IsInBoardLeft(new Vector2(_p.x + _size / 2, _p.y + _size / 2));
+        bool lIsUpRight = IsInBoardLeft(new Vector2(_p.x + _size / 2, _p.y - _size / 2));
+        bool lIsDownRight = IsInBoardLeft(new Vector2(_p.x + _size / 2, _p.y + _size / 2));
         bool lIsDownLeft = IsInBoardLeft(new Vector2(_p.x - _size / 2, _p.y + _size / 2));
-        return lIsUpLeft && lIsV && lIsB && lIsDownLeft;
+        return lIsUpLeft && lIsUpRight && lIsDownRight && lIsDownLeft;
     }
 
 
@@ -142,19 +142,19 @@ public class MthBoard
     {
         // All four corners must lie on the same board; a rect across both boards is on neither.
         bool lIsUpLeft = IsInBoardLeft(new Vector2(_R.x, _R.y));
-        bool lIsV = IsInBoardLeft(new Vector2(_R.x + _R.width, _R.y));
-        bool lIsB = IsInBoardLeft(new Vector2(_R.x + _R.width, _R.y + _R.height));
+        bool lIsUpRight = IsInBoardLeft(new Vector2(_R.x + _R.width, _R.y));
+        bool lIsDownRight = IsInBoardLeft(new Vector2(_R.x + _R.width, _R.y + _R.height));
         bool lIsDownLeft = IsInBoardLeft(new Vector2(_R.x, _R.y + _R.height));
-        return lIsUpLeft && lIsV && lIsB && lIsDownLeft;
+        return lIsUpLeft && lIsUpRight && lIsDownRight && lIsDownLeft;
     }
     // Idem sur le board droite
     public bool IsInBoardRight(Rect _R)
     {
         bool lIsUpLeft = IsInBoardRight(new Vector2(_R.x, _R.y));
-        bool lIsV = IsInBoardRight(new Vector2(_R.x + _R.width, _R.y));
-        bool lIsB = IsInBoardRight(new Vector2(_R.x + _R.width, _R.y + _R.height));
+        bool lIsUpRight = IsInBoardRight(new Vector2(_R.x + _R.width, _R.y));
+        bool lIsDownRight = IsInBoardRight(new Vector2(_R.x + _R.width, _R.y + _R.height));
         bool lIsDownLeft = IsInBoardRight(new Vector2(_R.x, _R.y + _R.height));
-        return lIsUpLeft && lIsV && lIsB && lIsDownLeft;
+        return lIsUpLeft && lIsUpRight && lIsDownRight && lIsDownLeft;
     }
 
 
@@ -164,7 +164,7 @@ public class MthBoard
         Vector2 lRes = Pos;
         // This mirrors around x = 512, the middle of the 1024-wide design space, so 100 becomes
         // 924.
-        lRes.x = 1024 - lRes.x;
+        lRes.x = GUIUtil.IpadScreen.x - lRes.x;
         return lRes;
     }
 
@@ -175,7 +175,7 @@ public class MthBoard
         lRect.x = (R.x + R.width / 2) - (DecalX / 2);
         // The result is 1024 − R.x − R.width + DecalX; for instance x 100, width 50 and DecalX 10
         // give 884, so the rect's right edge lands where its left edge was, shifted by DecalX.
-        lRect.x = 1024 - (lRect.x) - (R.width / 2) + (DecalX / 2);
+        lRect.x = GUIUtil.IpadScreen.x - (lRect.x) - (R.width / 2) + (DecalX / 2);
         return lRect;
     }
 

@@ -4,13 +4,13 @@ using System.Collections.Generic;
 /////////////////////////////////////////////////
 // fonction de gestion d'element d'equation texturee
 /////////////////////////////////////////////////
+/// <summary>
+/// Base for cards shown by a text value; the picture comes from the prototype found for that
+/// text and card type.
+/// </summary>
 public class MthCardEltStr : MthCardBase
 {
 	
-	/// <summary>
-	/// Base for cards shown by a text value; the picture comes from the prototype found for that
-	/// text and card type.
-	/// </summary>
 	private Logger m_Logger = LogManager.getLogger(typeof(MthCardEltStr), Level.Error);
 	
 	public MthCardPto m_Pto;
@@ -205,10 +205,10 @@ public class MthCardEltStr : MthCardBase
 			GUI.DrawTexture(GUIUtil.AdaptToScreenR(resRect),m_TexShadow);
 			
 			
-			Color bold=GUI.color;
+			Color savedColor=GUI.color;
 			GUI.color=colDim;
 			GUI.DrawTexture(GUIUtil.AdaptToScreenR(resRect),m_TexShadow2);
-			GUI.color=bold;
+			GUI.color=savedColor;
 		}		
 	}
 	
@@ -219,7 +219,7 @@ public class MthCardEltStr : MthCardBase
 		
 		// A negative vertical zoom means the card is drawn rotated 180 degrees around its visible
 		// centre; the zoom itself is then used positive.
-		bool st=_zoom.y<0;
+		bool isUpsideDown=_zoom.y<0;
 		_zoom.y=Mathf.Abs(_zoom.y);
 		
 		m_Tex=m_Pto.GetTexture(m_IsRecto);
@@ -242,21 +242,20 @@ public class MthCardEltStr : MthCardBase
 		GUI.color=m_Color;
 		if(m_IsPhantom)
 		{
-			Color tata=m_Color;
-			tata.a=m_Color.a*0.5f;
-			GUI.color=tata;
+			Color phantomColor=m_Color;
+			phantomColor.a=m_Color.a*0.5f;
+			GUI.color=phantomColor;
 		}
 		
 		if(m_Tex==null){
 			m_Logger.Debug("Tex null");
 		}
 
-		Matrix4x4 bckp;
-		bckp=GUI.matrix;
+		Matrix4x4 bckp=GUI.matrix;
 		
 		Rect whereGlobalScreen=GUIUtil.AdaptToScreenR(m_WhereGlobal);
 	
-		if(st){
+		if(isUpsideDown){
 			Rect rectVisible=GUIUtil.AdaptToScreenR(GetVisibleCardRect());
 			Vector2 where=new Vector2(whereGlobalScreen.x+rectVisible.width/2,
 							  whereGlobalScreen.y+rectVisible.height/2);
@@ -293,9 +292,7 @@ public class MthCardEltStr : MthCardBase
 	
 	public override Vector2 GetSizeEqt(SpriteFont _Font)
 	{
-		Vector2 resVec = new Vector2();
-		resVec= GUI.skin.GetStyle("Label").CalcSize(new GUIContent(m_StrValue));
-		return resVec;
+		return GUI.skin.GetStyle("Label").CalcSize(new GUIContent(m_StrValue));
 	}
 	
 	public override MthCardBase Clone()

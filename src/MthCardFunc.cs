@@ -140,11 +140,11 @@ public class MthCardFunc
 	{
 		if(_mcb.GetType()==typeof(MthCardGroupMult))
 		{
-			MthCardGroupMult mcga=(MthCardGroupMult)_mcb;
+			MthCardGroupMult mcgm=(MthCardGroupMult)_mcb;
 			
-			if(mcga.m_LEqtGroupElt.Count==1)
+			if(mcgm.m_LEqtGroupElt.Count==1)
 			{
-				MthCardGroupBase.EqtGroupElt ege=mcga.m_LEqtGroupElt[0];
+				MthCardGroupBase.EqtGroupElt ege=mcgm.m_LEqtGroupElt[0];
 				if(ege.m_Positiv)
 				{
 					// on remplace la construction de mult sans les mult
@@ -169,13 +169,13 @@ public class MthCardFunc
 		bool OneDone=false;
 		if(_mcb.GetType()==typeof(MthCardGroupMult))
 		{
-			MthCardGroupMult mcga=(MthCardGroupMult)_mcb;
+			MthCardGroupMult mcgm=(MthCardGroupMult)_mcb;
 			
 			bool again=true;
 			while(again)
 			{
 				again=false;
-				foreach(MthCardGroupBase.EqtGroupElt ege in mcga.m_LEqtGroupElt)
+				foreach(MthCardGroupBase.EqtGroupElt ege in mcgm.m_LEqtGroupElt)
 				{
 					if(ege.m_Value.GetType()==typeof(MthCardGroupMult))
 					{
@@ -185,21 +185,21 @@ public class MthCardFunc
 						// A divided inner product turns its factors over, e.g. a/(b*c) gives
 						// a/b/c.
 						bool keepsigne=(!ege.m_Positiv);
-						MthCardGroupMult tMcga=(MthCardGroupMult)ege.m_Value;
-						foreach(MthCardGroupBase.EqtGroupElt ege2 in tMcga.m_LEqtGroupElt)
+						MthCardGroupMult tMcgm=(MthCardGroupMult)ege.m_Value;
+						foreach(MthCardGroupBase.EqtGroupElt ege2 in tMcgm.m_LEqtGroupElt)
 						{
 												
 							if(keepsigne)
 							{
-								mcga.Add(ege2.m_Value,!ege2.m_Positiv,false);
+								mcgm.Add(ege2.m_Value,!ege2.m_Positiv,false);
 							}
 							else
 							{
-								mcga.Add(ege2.m_Value,ege2.m_Positiv,false);
+								mcgm.Add(ege2.m_Value,ege2.m_Positiv,false);
 							}
 						}
 						
-						mcga.m_LEqtGroupElt.Remove(ege);
+						mcgm.m_LEqtGroupElt.Remove(ege);
 						break;  // car la liste est modifier
 					}
 				}
@@ -221,34 +221,34 @@ public class MthCardFunc
 			MthCardGroupAdd mcga=(MthCardGroupAdd)_mcb;
 			
 			bool again=true;
-			MthCardGroupBase.EqtGroupElt isFound=null;
+			MthCardGroupBase.EqtGroupElt found=null;
 			while(again)
 			{
 				again=false;
-				isFound=null;
+				found=null;
 				// The first number found absorbs each later one, e.g. 1+2+4 becomes 7; the sign is
 				// added or subtracted when the two flags differ.
 				foreach(MthCardGroupBase.EqtGroupElt ege in mcga.m_LEqtGroupElt)
 				{		
 					if(ege.m_Value.GetType()==typeof(MthCardEltNum))
 					{
-						if(isFound==null)
+						if(found==null)
 						{
-							isFound=ege;
+							found=ege;
 						}
 						else
 						{
 							again=true;
 							OneDone=true;
-							MthCardEltNum isFoundN=(MthCardEltNum)isFound.m_Value;
+							MthCardEltNum foundN=(MthCardEltNum)found.m_Value;
 							MthCardEltNum egeN    =(MthCardEltNum)ege.m_Value;
-							if(ege.m_Positiv==isFound.m_Positiv)
+							if(ege.m_Positiv==found.m_Positiv)
 							{
-								isFoundN.m_Value+=egeN.m_Value;
+								foundN.m_Value+=egeN.m_Value;
 							}
 							else
 							{
-								isFoundN.m_Value-=egeN.m_Value;
+								foundN.m_Value-=egeN.m_Value;
 							}
 							mcga.m_LEqtGroupElt.Remove(ege);
 							break; // car on a deja modifier la liste pour se mettre dans le again
@@ -302,11 +302,9 @@ public class MthCardFunc
 	//////////////////////////////////////////////////
 	public static bool DoAllSimplification(MthCardBase _mcb)
 	{
-		bool resb=false;
-		
 		// Order matters: a sum or product replaced by its child no longer runs the later steps on
 		// a useful node.
-		resb=SimplifyOnlyAdd(_mcb);
+		bool resb=SimplifyOnlyAdd(_mcb);
 		
 		resb|=SimplifyAddAdd(_mcb);
 		

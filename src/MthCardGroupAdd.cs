@@ -100,11 +100,9 @@ public class MthCardGroupAdd : MthCardGroupBase
     // Compute the size of the equation (for the result purpose)
     public override Vector2 GetSizeEqt (SpriteFont _f)
     {
-        Vector2 SigneAdd = new Vector2 ();
-        SigneAdd = _f.MeasureString (m_AddSign);
+        Vector2 SigneAdd = _f.MeasureString (m_AddSign);
 
-        Vector2 SigneSub = new Vector2 ();
-        SigneSub = _f.MeasureString (m_SubSign);
+        Vector2 SigneSub = _f.MeasureString (m_SubSign);
 
         Vector2 Taille = new Vector2 ();
         bool first = true;
@@ -228,9 +226,9 @@ public class MthCardGroupAdd : MthCardGroupBase
             EqtGroupElt ege = m_LEqtGroupElt [i];
             for (int j = i + 1; j < largeur; j++) {
                 EqtGroupElt eg2 = m_LEqtGroupElt [j];
-                bool b1 = ege.m_Value.GetType ().Equals (typeNum);
-                bool b2 = eg2.m_Value.GetType ().Equals (typeNum);
-                if (b1 && b2) {
+                bool isNum1 = ege.m_Value.GetType ().Equals (typeNum);
+                bool isNum2 = eg2.m_Value.GetType ().Equals (typeNum);
+                if (isNum1 && isNum2) {
                     // if two numbers are identicals 
                     float v1 = ((MthCardEltNum)(ege.m_Value)).m_Value;
                     float v2 = ((MthCardEltNum)(eg2.m_Value)).m_Value;

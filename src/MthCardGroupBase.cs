@@ -211,10 +211,10 @@ public class MthCardGroupBase : MthCardBase
         MthCardGroupBase mgb = (MthCardGroupBase)_src;
         if (mgb.m_LEqtGroupElt.Count != m_LEqtGroupElt.Count)
             return false;
-        for (int egeCur=0; egeCur<m_LEqtGroupElt.Count; egeCur++) {
-            if (m_LEqtGroupElt [egeCur].m_Positiv != mgb.m_LEqtGroupElt [egeCur].m_Positiv)
+        for (int i=0; i<m_LEqtGroupElt.Count; i++) {
+            if (m_LEqtGroupElt [i].m_Positiv != mgb.m_LEqtGroupElt [i].m_Positiv)
                 return false;
-            if (!m_LEqtGroupElt [egeCur].m_Value.IsIdentic (mgb.m_LEqtGroupElt [egeCur].m_Value))
+            if (!m_LEqtGroupElt [i].m_Value.IsIdentic (mgb.m_LEqtGroupElt [i].m_Value))
                 return false;
         }
         return true;
@@ -233,9 +233,7 @@ public class MthCardGroupBase : MthCardBase
                 mt = mtRes;
             }
         }
-        if (mt != null)
-            return mt;
-        return null;
+        return mt;
     }
 
     // find the card who is the nearest from at the given position in the tree
@@ -246,8 +244,7 @@ public class MthCardGroupBase : MthCardBase
         // ref, so a child replaces the result only if it is closer still.
         if (mt == this)
             foreach (EqtGroupElt ege in m_LEqtGroupElt) {
-                MthCardBase m2;
-                m2 = ege.m_Value.FindNearestCardAtPos (ref _DistMin, _Where);
+                MthCardBase m2 = ege.m_Value.FindNearestCardAtPos (ref _DistMin, _Where);
                 if (m2 != null) {
                     mt = m2;
                 }
@@ -404,10 +401,10 @@ public class MthCardGroupBase : MthCardBase
         }
 
         // with parameters
-        public EqtGroupElt (bool b, MthCardBase  mgb)
+        public EqtGroupElt (bool _Positiv, MthCardBase _Value)
         {
-            m_Positiv = b;
-            m_Value = mgb;
+            m_Positiv = _Positiv;
+            m_Value = _Value;
         }
 
         // to clone the object

@@ -400,10 +400,9 @@ public class MthCardGroupMult : MthCardGroupBase
             //on affiche les cartes apres le calcul
             if (!m_LEqtGroupElt[i].m_Value.m_IsBehind)
             {
-                Vector2 zoom = m_ZoomGlobal;
                 m_LEqtGroupElt[i].m_Value.DrawCardOnly(new Vector2(m_WhereGlobal.x + xMax[numDen] * m_ZoomGlobal.x,
                                                            m_WhereGlobal.y + yMaxOffset[numDen] * m_ZoomGlobal.y),
-                                                           zoom);
+                                                           m_ZoomGlobal);
             }
         }
 
@@ -470,8 +469,7 @@ public class MthCardGroupMult : MthCardGroupBase
 
         Vector2 pSizeNum = GetOneSideSize(_Font, true);
         Vector2 pSizeDen = GetOneSideSize(_Font, false);
-        Vector2 wSizeSign;
-        wSizeSign = new Vector2();
+        Vector2 wSizeSign = new Vector2();
         wSizeSign.x = Mathf.Max(pSizeNum.x, pSizeDen.x);
         wSizeSign.y = pSizeNum.y + pSizeDen.y + 5;
 
@@ -513,11 +511,8 @@ public class MthCardGroupMult : MthCardGroupBase
 
     public Vector2 GetOneSideSize(SpriteFont _f, bool _IsPositiv)
     {
-        Vector2 vSign;
-        vSign = new Vector2();
-        vSign = _f.MeasureString(m_MultSign);
-        Vector2 rtn;
-        rtn = new Vector2();
+        Vector2 vSign = _f.MeasureString(m_MultSign);
+        Vector2 rtn = new Vector2();
         Boolean firstNumber = true;
         foreach (MthCardGroupBase.EqtGroupElt eqt in this.m_LEqtGroupElt)
         {
@@ -640,11 +635,11 @@ public class MthCardGroupMult : MthCardGroupBase
 
         Boolean hasComparedAValue = false;
         // The -1 factors of this product are counted here, once, before the pairing loop.
-        foreach (MthCardGroupBase.EqtGroupElt rightEqt in this.m_LEqtGroupElt)
+        foreach (MthCardGroupBase.EqtGroupElt leftEqt in this.m_LEqtGroupElt)
         {
-            if (rightEqt.m_Value.GetType() == typeof(MthCardEltNum))
+            if (leftEqt.m_Value.GetType() == typeof(MthCardEltNum))
             {
-                if (((MthCardEltNum)rightEqt.m_Value).m_Value == -1.0f)//one =>
+                if (((MthCardEltNum)leftEqt.m_Value).m_Value == -1.0f)//one =>
                 {
                     signeDegre++;
                 }
@@ -852,10 +847,9 @@ public class MthCardGroupMult : MthCardGroupBase
             {
                 EqtGroupElt eqtj = this.m_LEqtGroupElt[j];
 
-                Boolean a, b;
-                a = eqti.m_Value.GetType().Equals(t);
-                b = eqtj.m_Value.GetType().Equals(t);
-                if (a && b)
+                Boolean iIsNum = eqti.m_Value.GetType().Equals(t);
+                Boolean jIsNum = eqtj.m_Value.GetType().Equals(t);
+                if (iIsNum && jIsNum)
                 {
                     float niValue = ((MthCardEltNum)eqti.m_Value).m_Value;
                     float nJValue = ((MthCardEltNum)eqtj.m_Value).m_Value;
@@ -912,13 +906,13 @@ public class MthCardGroupMult : MthCardGroupBase
     {
         MthCardGroupBase.EqtGroupElt gEtq = this.m_LEqtGroupElt[ChildNumber];
         MthCardGroupMult child = (MthCardGroupMult)gEtq.m_Value;
-        Boolean src = gEtq.m_Positiv;
+        Boolean childPositiv = gEtq.m_Positiv;
 
         // Iterating backwards while always inserting at ChildNumber + 1 keeps the child's order.
         for (int i = child.m_LEqtGroupElt.Count - 1; i >= 0; i--)
         {
             EqtGroupElt eqt = child.m_LEqtGroupElt[i];
-            if (!src)
+            if (!childPositiv)
                 eqt.m_Positiv = !eqt.m_Positiv;
             this.m_LEqtGroupElt.Insert(ChildNumber + 1, eqt);
         }

@@ -67,11 +67,9 @@ public class MthChapterPto
         int lY = 30;
         int lItemHeight = 25;
 
-        if (lY == lY)
-            lY += lItemHeight;
+        lY += lItemHeight;
         UnityEngine.GUI.Label(new UnityEngine.Rect(5, lY, 90, lItemHeight), "CurrentFile " + m_CurrentFile);
-        if (lY == lY)
-            lY += lItemHeight;
+        lY += lItemHeight;
         UnityEngine.GUI.Label(new UnityEngine.Rect(5, lY, 90, lItemHeight), "ListRules");
         for (int i = 0; i < m_LRule.Count; i++)
         {

@@ -45,7 +45,7 @@ public class MthGauge
 
 	}
 
-	static public MthGauge m_Inset = null;
+	static public MthGauge m_Inst = null;
 
 	// Fonction d'init
 	public void Start()
@@ -97,7 +97,7 @@ public class MthGauge
 	{
 		// This depends on Start having filled all four m_AGO slots; a missing GameObject makes
 		// this throw.
-		for (int i = 0; i < 4; ++i)
+		for (int i = 0; i < m_AGO.Length; ++i)
 		{
 			m_AGO[i].guiTexture.enabled = _DoSee;
 		}
@@ -164,10 +164,9 @@ public class MthGauge
 		m_JaugeTop.guiTexture.pixelInset = GUIUtil.AdaptToScreenR(m_JaugeTopRect);
 
 		// On est pas vides, on calcul les trucs a animer
-		int id = 0;
 		// The top texture cycles at 12 frames a second from game time, wrapping over the 33 frames
 		// whatever the gauge value.
-		id = (Mathf.FloorToInt(Time.time * 12) % m_ATexJauge.Length);
+		int id = Mathf.FloorToInt(Time.time * 12) % m_ATexJauge.Length;
 
 		m_JaugeTop.guiTexture.texture = m_ATexJauge[id];
 	}

@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class MthLevelBk
 {
-    static Logger m_Logger = LogManager.getLogger(typeof(MthChapterBk) , Level.Error);
+    static Logger m_Logger = LogManager.getLogger(typeof(MthLevelBk), Level.Error);
 
     /// <summary>
     /// STATIC
@@ -78,7 +78,7 @@ public class MthLevelBk
         string data = GameDataMgr.Instance.ReadChapterText(m_Filename);
 
         //Convert the chapter file :)
-        m_ChapterData = (IDictionary) MiniJSON.Json.Deserialize(data as string);
+        m_ChapterData = (IDictionary) MiniJSON.Json.Deserialize(data);
 
         // The index built here depends on m_ChapterData, so it has to run after the deserialize.
         CountLevels();
@@ -124,11 +124,8 @@ public class MthLevelBk
     public string FindLevelId(int _LevelIdx)
     {
         List<object> levelList = (List<object>) m_ChapterData["levels"];
-        object currentLevelObj = levelList[_LevelIdx];
-        IDictionary currentLevel = (IDictionary) currentLevelObj;
-        string curLevel = (string) currentLevel["levelId"];
-
-        return curLevel;
+        IDictionary currentLevel = (IDictionary) levelList[_LevelIdx];
+        return (string) currentLevel["levelId"];
     }
 
     /// <summary>
@@ -243,16 +240,16 @@ public class MthLevelBk
         return (m_Inst.m_LevelInfo[_LevelID].m_LSubLevelInfo[_SubLevelIdx].m_Name);
     }
 
-    static public string GetSubLevelFilename(int _LevelID, int _SubLevelID)
+    static public string GetSubLevelFilename(int _LevelID, int _SubLevelIdx)
     {
         if (_LevelID >= GetNbLevel())
         {
             return (null);
         }
-        if (_SubLevelID >= GetNbSubLevel(_LevelID))
+        if (_SubLevelIdx >= GetNbSubLevel(_LevelID))
         {
             return (null);
         }
-        return m_Inst.m_LevelInfo[_LevelID].m_LSubLevelInfo[_SubLevelID].m_Name;
+        return m_Inst.m_LevelInfo[_LevelID].m_LSubLevelInfo[_SubLevelIdx].m_Name;
     }
 }

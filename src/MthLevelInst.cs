@@ -228,8 +228,6 @@ public class MthLevelInst
             return;
         }
 
-        int nbX = m_LCardX.Count;
-
         MthCardLine mcl = GetEqtLine();
 
         int nbEltLeft = mcl.m_LeftSide.CountElt();
@@ -289,8 +287,8 @@ public class MthLevelInst
         m_CardGroupDeck.Clear();
         for (int i = 0; i < _Pto.m_LDeckCardStr.Count; i++)
         {
-            bool classic = true;
-            MthCardBase mcb = MthCardDecoder.Decode(ref classic, _Pto.m_LDeckCardStr[i]);
+            bool isPositiv = true;
+            MthCardBase mcb = MthCardDecoder.Decode(ref isPositiv, _Pto.m_LDeckCardStr[i]);
             m_CardGroupDeck.Add(mcb);
         }
 
@@ -631,7 +629,7 @@ public class MthLevelInst
 
     Vector2 ParticuleV3ToV2(Vector3 _V)
     {
-        Vector2 v = new Vector3();
+        Vector2 v = new Vector2();
 
         // 0.011132812 equals 11.4/1024, so this reverses ParticuleV2ToV3 on the x axis.
         float invScaleParticle = 0.011132812f * Screen.width / Screen.height;

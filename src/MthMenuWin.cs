@@ -125,15 +125,14 @@ public class MthMenuWin
             return;    
         }
         
-        Texture2D textapp;
-        MthLevelResult R = MainScript.m_Instance.m_LevelResult;
+        MthLevelResult theRes = MainScript.m_Instance.m_LevelResult;
         // With stars 0 to 3 this picks pictures 1 to 4, e.g. 2 stars loads "M03". A result with
         // m_NbPntMove equal to m_MaxPntPerLine overrides it with one of the two enum values
         // instead.
-        int starLevel = R.m_NbStar + 1; // 4 mains ending ares // 5 and 6 other ending cases
-        if (R.m_NbPntMove == R.m_MaxPntPerLine)
+        int starLevel = theRes.m_NbStar + 1; // 4 mains ending ares // 5 and 6 other ending cases
+        if (theRes.m_NbPntMove == theRes.m_MaxPntPerLine)
         {
-            if (R.m_NbStar < 3)
+            if (theRes.m_NbStar < 3)
             {
                 starLevel = (int) enuWinAppreciation.passable;
             }
@@ -143,7 +142,7 @@ public class MthMenuWin
             }
         }
         
-        textapp = Resources.Load("images/APRECIATIONS/M0" + starLevel) as Texture2D;
+        Texture2D textapp = Resources.Load("images/APRECIATIONS/M0" + starLevel) as Texture2D;
         m_Appreciation.guiTexture.texture = textapp;
         m_Appreciation.guiTexture.enabled = true;
     }
@@ -226,7 +225,7 @@ public class MthMenuWin
          if (DT > tempo)
          {
              Rect RMessage = new Rect(50 * GUIUtil.AdaptScreenWidthFactor(), 
-                                      (float) (Screen.height / 3 - 30), 
+                                      Screen.height / 3 - 30, 
                                       380 * GUIUtil.AdaptScreenWidthFactor(),
                                       200 * GUIUtil.AdaptScreenHeightFactor());
 

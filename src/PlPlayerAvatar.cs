@@ -19,7 +19,7 @@ public class PlPlayerAvatar
     {
         // Wraps any index into 1..26: 0 becomes avata26 and 27 becomes avata1. The +2600 keeps the
         // modulo non-negative for inputs down to -2599.
-        return "Images/Avatars/avata" + ((which + 2600 - 1) % 26  + 1);
+        return "Images/Avatars/avata" + ((which + 2600 - 1) % GetNbTexture()  + 1);
     }
     
     // <Name>_<TexNum>.txt
@@ -57,11 +57,8 @@ public class PlPlayerAvatar
         }
         
         int lastSlash = _LongFilename.LastIndexOf("/");
-        int lastDot;
         string filename, name, num;
-        
-         
-        lastDot = _LongFilename.LastIndexOf(".");
+        int lastDot = _LongFilename.LastIndexOf(".");
         if (lastDot == -1)
         {
             Debug.Log("LongFilename does not contain a dot : (" + _LongFilename + ") in CreateFromLongFilename()");
@@ -70,10 +67,7 @@ public class PlPlayerAvatar
         
         filename = _LongFilename.Substring(lastSlash + 1, lastDot - lastSlash - 1);
         
-        int lastUnderscore;
-        
-         
-        lastUnderscore = filename.LastIndexOf("_");
+        int lastUnderscore = filename.LastIndexOf("_");
         if (lastUnderscore == -1)
         {
             Debug.Log("LongFilename does not contain a _ : (" + _LongFilename + ") in CreateFromLongFilename()");

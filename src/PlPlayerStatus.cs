@@ -290,7 +290,7 @@ public class PlPlayerStatus
 			return;
 		}
 
-		int NbStars = previousChapter.CountNbStars ();
+		previousChapter.CountNbStars ();
 		OpenChapter(_NumChapter);
 	}
 
@@ -399,9 +399,9 @@ public class PlPlayerStatus
 		}
 
 		private static int NB_STARS_ALWAYS_RECOMPUTED = -1;
-		internal void SetStatus(LockState m_LockState)
+		internal void SetStatus(LockState _LockState)
 		{
-			SetStatus(m_LockState, NB_STARS_ALWAYS_RECOMPUTED);
+			SetStatus(_LockState, NB_STARS_ALWAYS_RECOMPUTED);
 		}
 
 		/// <summary>
@@ -532,7 +532,7 @@ public class PlPlayerStatus
 
 	public void Load(string _filename)
 	{
-		const string chaptersPrefixKenName = "Chapters_";
+		const string chaptersPrefixKeyName = "Chapters_";
 
 		string jsonstr = PlayerPrefs.GetString("PlayerStatus_" + _filename);
 
@@ -549,16 +549,16 @@ public class PlPlayerStatus
 		string oldLevelDesign = m_CurrentLevelDesign;
 		foreach (var key in stats.Keys)
 		{
-			if (key.StartsWith(chaptersPrefixKenName))
+			if (key.StartsWith(chaptersPrefixKeyName))
 			{
-				string key2 = key.Substring(chaptersPrefixKenName.Length);
-				Dictionary<string, object> dictionary2 = (Dictionary<string, object>)stats[key] ;
+				string levelDesignKey = key.Substring(chaptersPrefixKeyName.Length);
+				Dictionary<string, object> levelDesignStatusJson = (Dictionary<string, object>)stats[key] ;
 
-				SetCurrentLevelDesign(key2);
+				SetCurrentLevelDesign(levelDesignKey);
 				// Stored data replaces the design's state, while designs absent from the save keep
 				// whatever they held before.
 				CurrentLevelDesignStatus().Clear();
-				LoadStatusesForLevelDesign(dictionary2);
+				LoadStatusesForLevelDesign(levelDesignStatusJson);
 			}
 		}
 		// Loading switches the current design once per stored design, so the caller's selection is
@@ -581,8 +581,8 @@ public class PlPlayerStatus
 
 	private void LoadStatusesForLevelDesign(Dictionary<string, object> _LevelDesignStatus)
 	{
-		bool m_FullyOpen = (bool) _LevelDesignStatus["FullyOpen"];
-		CurrentLevelDesignStatus().m_FullyOpen = m_FullyOpen;
+		bool fullyOpen = (bool) _LevelDesignStatus["FullyOpen"];
+		CurrentLevelDesignStatus().m_FullyOpen = fullyOpen;
 
 		// Deserialized arrays arrive as List<object>, not as the typed lists written by Save, so
 		// each element is cast on its own.
@@ -606,11 +606,11 @@ public class PlPlayerStatus
 			
 			foreach (object o2 in jsonlevels)
 			{
-				Dictionary<string, object> json2 = (Dictionary<string , object>)o2 ;
+				Dictionary<string, object> jsonlevel = (Dictionary<string , object>)o2 ;
 				
-				string NumLevel = (string)  json2["NumLevel"];
-				LockState LockState = (LockState) IntOf(json2["LockState"]);
-				int NbStar = IntOf(json2["NbStar"]);
+				string NumLevel = (string)  jsonlevel["NumLevel"];
+				LockState LockState = (LockState) IntOf(jsonlevel["LockState"]);
+				int NbStar = IntOf(jsonlevel["NbStar"]);
 
 				// Levels are created through the chapter index just read, so a level always lands
 				// in the chapter that was stored before it.

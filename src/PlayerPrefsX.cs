@@ -420,8 +420,7 @@ public static class PlayerPrefsX
 	public static bool SetStringList(string key, char separator, List<string> stringList)
 	{
 		// A null list throws here. An empty list returns false and stores nothing.
-		bool saved = SetStringArray(key, separator, stringList.ToArray());
-		return saved;
+		return SetStringArray(key, separator, stringList.ToArray());
 	}
 	
 	/// <summary>
@@ -439,9 +438,7 @@ public static class PlayerPrefsX
 	/// </returns>
 	public static bool SetStringList(string key, List<string> stringList)
 	{
-		bool success = SetStringList(key, '\n', stringList);
-		
-		return success;
+		return SetStringList(key, '\n', stringList);
 	}
 	
 	

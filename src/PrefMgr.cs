@@ -71,9 +71,8 @@ public class PrefMgr
 	private static TextMgr.Language m_CurrentLanguage = TextMgr.Language.English;
 	public static void NextLanguage()
 	{
-		uint MaxLanguages = (uint)TextMgr.Language.Max;
 		// Wraps modulo Language.Max, so the last language goes back to English.
-		int NextLanguage = ((int)m_CurrentLanguage+1)%((int)MaxLanguages);
+		int NextLanguage = ((int)m_CurrentLanguage+1)%((int)TextMgr.Language.Max);
 		m_CurrentLanguage = (TextMgr.Language)NextLanguage;
 	}
 	public static void SetCurrentLanguage( TextMgr.Language _which )
@@ -162,8 +161,7 @@ public class PrefMgr
 		m_CurrentShowTuto = GetBoolPref("ShowTutorials", m_DefaultShowTuto);
 
 		// The stored screen size wins; the device check is only the default for a first run.
-		var ScreenReset = (Screen)PreviewLabs.PlayerPrefs.GetInt("Screen", (int)DetectDeviceScreen());
-		SetScreen(ScreenReset);
+		SetScreen((Screen)PreviewLabs.PlayerPrefs.GetInt("Screen", (int)DetectDeviceScreen()));
 
 		GOMusicMgr.AddMusicVol(GetPercentPref("MusicVol", m_DefaultMusicVolume));
 		GOMusicMgr.AddSoundEffectVol(GetPercentPref("SoundEffectVol", m_DefaultSoundEffectVolume));
@@ -351,7 +349,7 @@ public class PrefMgr
 			m_pCardZoomFactor = m_pCardSize/72f ;
 			// Finger offset is 70 pixels at a 640-pixel-high screen, scaled linearly with screen
 			// height.
-			m_pCardFingerDistY = 70.0f * (float)(UnityEngine.Screen.height) / 640.0f;
+			m_pCardFingerDistY = 70.0f * UnityEngine.Screen.height / 640.0f;
 			break;
 		}
 	}

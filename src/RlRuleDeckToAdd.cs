@@ -492,9 +492,9 @@ public class RlRuleDeckToAdd : RlRuleBase
 		
 		// The hand slide lasts as long as the card's trip: distance divided by speed. For example,
 		// 500 units at speed 1000 takes 0.5 s, which keeps the hand over the card.
-		float posend = Vector2.Distance(handpos,posstart)/goto0.m_Speed;
+		float howLong = Vector2.Distance(handpos,posstart)/goto0.m_Speed;
 		
-		ActionShowTexture handgoto = new ActionShowTexture(handpos + new Vector2(PrefMgr.m_CardSize/2,PrefMgr.m_CardSize/2),PrefMgr.GetCardZoomVector(),RlRuleMgr.m_Inst.m_NonAutoHand, posend);
+		ActionShowTexture handgoto = new ActionShowTexture(handpos + new Vector2(PrefMgr.m_CardSize/2,PrefMgr.m_CardSize/2),PrefMgr.GetCardZoomVector(),RlRuleMgr.m_Inst.m_NonAutoHand, howLong);
 		handgoto.SetStartingPos(posstart + new Vector2(PrefMgr.m_CardSize/2,PrefMgr.m_CardSize/2));
 		parallelhandcard.AddAction(handgoto);
 	
@@ -538,7 +538,7 @@ public class RlRuleDeckToAdd : RlRuleBase
 		Vector2 pos ;
 		
 		//on veut placer la gauffre sur le board où la carte doit aller
-		List<Rect> lrect = new List<Rect>();
+		List<Rect> lrect;
 		
 		if(m_NonAutoTargetIsOnLeftSide)
 		{

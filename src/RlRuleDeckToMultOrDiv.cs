@@ -581,7 +581,7 @@ public class RlRuleDeckToMultOrDiv : RlRuleSnapTargetBase
             
             m_LNonAutoCardDone.Add(m_LastSelected);
             MthCardBase mcbClone = CloneWithResetLocalPos(m_CardStart);
-            Rect rectTemp = ReplaceInter(mcbClone);
+            ReplaceInter(mcbClone);
 
             ActionPlaySound aps = ActionPlaySound.CreatePlaySoundDefault("Sons/SndEff_D_DeckToMult");
             StartAction(aps);
@@ -642,18 +642,18 @@ public class RlRuleDeckToMultOrDiv : RlRuleSnapTargetBase
         List<MthCardBase> lAssociatedCardDone = new List<MthCardBase>();
         // Walks the targets forward or backward by fill direction; the first target met for each
         // card becomes the one active placeholder, duplicates are switched off.
-        int fromLeft = m_LSnapTarget.Count-1;
-        int toLeft = -1;
+        int start = m_LSnapTarget.Count-1;
+        int end = -1;
         int add = -1;
 
         if (m_GauffreFromLeft==true)
         {
-            fromLeft = 0;
-            toLeft = m_LSnapTarget.Count;
+            start = 0;
+            end = m_LSnapTarget.Count;
             add = 1;
         }
 
-        for (int i = fromLeft; i != toLeft; i += add)
+        for (int i = start; i != end; i += add)
         {
             RlSnapTarget rst = m_LSnapTarget[i];
             rst.m_IsGauffre = false;
@@ -678,21 +678,21 @@ public class RlRuleDeckToMultOrDiv : RlRuleSnapTargetBase
 
                 if (target.GetType()==typeof(MthCardGroupMult))
                 {
-                    MthCardGroupMult zer = (MthCardGroupMult)target;
+                    MthCardGroupMult mcgm = (MthCardGroupMult)target;
                     // For the divide subclass the placeholder goes into the denominator of the
                     // existing group.
                     if (this.GetType() == typeof(RlRuleDeckToDiv)) // car on vient de faire le div du nominateur. Il faut simplement ajouter en bas du div
                     {
-                        zer.Add(GauffreCard, false, m_GauffreFromLeft);
+                        mcgm.Add(GauffreCard, false, m_GauffreFromLeft);
                     }
                     else
                     {
-                        zer.Add(GauffreCard, true, m_GauffreFromLeft);
+                        mcgm.Add(GauffreCard, true, m_GauffreFromLeft);
                     }
                 }
                 else
                 {
-                    MthCardGroupMult espoir = TransformCardIntoGroupMult(target, GauffreCard, m_GauffreFromLeft);    
+                    TransformCardIntoGroupMult(target, GauffreCard, m_GauffreFromLeft);
                 }
 
                 // The target then points at the placeholder, so a later drop replaces it by the
@@ -714,8 +714,6 @@ public class RlRuleDeckToMultOrDiv : RlRuleSnapTargetBase
     {
         m_CardStart.m_IsPhantom = false;
 
-        MthCardBase RST_mcb = null;
-
         if (m_RSTFound == null)
         {
             return false;
@@ -724,7 +722,7 @@ public class RlRuleDeckToMultOrDiv : RlRuleSnapTargetBase
         MthCardBase RST_target = m_RSTFound.m_SnapToSee;
 
         // Replace the CardToPutDown, by a copy the card start
-        RST_mcb = m_CardStart.Clone();
+        MthCardBase RST_mcb = m_CardStart.Clone();
 
         // Each non-automatic drop swaps a placeholder for a clone of the start card in its parent.
         RST_target.m_Parent.ReplaceChild(RST_target, RST_mcb);

@@ -71,8 +71,8 @@ public class RlRuleFactorize : RlRuleSnapTargetBase
 			if (child.GetType()==typeof(MthCardGroupMult)
 			    && _Card.m_Parent!=child) 
 			{
-			    MthCardGroupMult thced = (MthCardGroupMult)child;
-				foreach (MthCardGroupBase.EqtGroupElt mee in thced.m_LEqtGroupElt)
+			    MthCardGroupMult childMult = (MthCardGroupMult)child;
+				foreach (MthCardGroupBase.EqtGroupElt mee in childMult.m_LEqtGroupElt)
 				{
 					MthCardBase grandchild = mee.m_Value;
 					if (_Card==grandchild) 

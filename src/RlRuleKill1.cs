@@ -76,7 +76,7 @@ public class RlRuleKill1 : RlRuleBase
 			Debug.Log("Card Null in Kill1 DragEnd");
 			return false;
 		}
-		Vector3 delta = _Evt.m_MousePos-_Evt.m_MouseStartPos;
+		Vector2 delta = _Evt.m_MousePos-_Evt.m_MouseStartPos;
 		// A drag of under 200 in both axes that ends on the same product, or on the product
 		// itself, is treated as a click.
 		if (Mathf.Abs(delta.x) < 200f && Mathf.Abs(delta.y) < 200f) {

@@ -358,9 +358,9 @@ public class RlRuleMgr
                 }
                 // The snapped rule is cleared before the loop. A rule signals a snap by setting
                 // SnappedRule during ExecuteDragMove, and the first rule that snaps stops the
-                // loop. count is shared by reference so rules can compare priorities.
+                // loop. priorityFound is shared by reference so rules can compare priorities.
                 this.m_SnappedRule = null;
-                int count = 0;
+                int priorityFound = 0;
                 foreach (RlRuleBase rrb in m_LRuleDragFound)
                 {
                     if (this.m_SnappedRule != null)
@@ -369,7 +369,7 @@ public class RlRuleMgr
                     {
                         m_Logger.Debug("ExecuteRule For ExecuteDragMove: {0}", rrb.m_Name);
                         DebugMgr.RegisterRuleExecute(rrb, _Evt, "ExecuteDragMove");
-                        rrb.ExecuteDragMove(_Evt, ref count);
+                        rrb.ExecuteDragMove(_Evt, ref priorityFound);
                     }
 
                 }

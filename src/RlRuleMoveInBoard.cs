@@ -58,14 +58,12 @@ public class RlRuleMoveInBoard : RlRuleBase
 	{
 		Vector2 MousePosition = _Evt.m_Pos;
 		
-		bool IsInBoard = true;
 		// The phantom is cleared before the board check, so a drop outside the board still
 		// restores the card. Returning false lets later drag rules try.
 		m_CardStart.m_IsPhantom = false;
 		if (m_IsOnLeftBoard)
         {
-		    IsInBoard = MthLevelInst.m_Instance.m_Board.IsInBoardLeft (MousePosition);
-            if (!IsInBoard)
+		    if (!MthLevelInst.m_Instance.m_Board.IsInBoardLeft (MousePosition))
                 return false;
 		}
 		else

@@ -115,8 +115,7 @@ public class RlRuleNAaddNAToNA : RlRuleSnapTargetBase
 				else
 				{
 					// Add a completly independant copy .. 
-					MthCardBase cloned = mcgmSrc.m_LEqtGroupElt[i].m_Value;
-					Res.m_mcgm.Add(cloned.Clone(), mcgmSrc.m_LEqtGroupElt[i].m_Positiv, false);
+					Res.m_mcgm.Add(mcgmSrc.m_LEqtGroupElt[i].m_Value.Clone(), mcgmSrc.m_LEqtGroupElt[i].m_Positiv, false);
 				}					
 			}
 			
@@ -163,17 +162,17 @@ public class RlRuleNAaddNAToNA : RlRuleSnapTargetBase
 		Res.width = _CardTarget.m_WhereGlobal.width;
 		Res.height = _CardTarget.m_WhereGlobal.height;
 		
-		bool boo1 = CardIsMultStartingByNum(_CardMoved);
-		bool boo2 = CardIsMultStartingByNum(_CardTarget);
+		bool movedStartsByNum = CardIsMultStartingByNum(_CardMoved);
+		bool targetStartsByNum = CardIsMultStartingByNum(_CardTarget);
 		
-		if(!boo1)
+		if(!movedStartsByNum)
 		{
 			Res.x += PrefMgr.m_CardSize * _CardTarget.m_ZoomGlobal.x;	
 		}
-		if(!boo2)
+		if(!targetStartsByNum)
 		{
 			Res.x -= PrefMgr.m_CardSize * _CardTarget.m_ZoomGlobal.x;
-			if(boo1)
+			if(movedStartsByNum)
 			{
 				Res.width += PrefMgr.m_CardSize * _CardTarget.m_ZoomGlobal.x;
 			}
@@ -300,8 +299,8 @@ public class RlRuleNAaddNAToNA : RlRuleSnapTargetBase
         float ResScalar = Scalar1 + Scalar2;
         MthCardEltNum mcen = new MthCardEltNum(ResScalar, RlRuleMgr.GetPreferedCardType()); // Do not a clone, will be assigned directly
         MthCardGroupMult mcgmNew = new MthCardGroupMult();
-        mcgmNew.Add((MthCardBase) mcen);
-        mcgmNew.Add((MthCardBase) m_RootToCompare.m_mcgm);
+        mcgmNew.Add(mcen);
+        mcgmNew.Add(m_RootToCompare.m_mcgm);
         // Apply all the action
         MainActionSerie.AddAction(new ActionCardReplace(m_RSTFound.m_AssociatedCard, mcgmNew));
         StartAction(MainActionSerie);

@@ -34,9 +34,9 @@ public class RlRuleNaddNToN: RlRuleSnapTargetBase
             return false;
         }
         MthCardEltNum mcenCard = (MthCardEltNum)_Card;
-        MthCardGroupAdd mcgmParent = (MthCardGroupAdd)mcbParent;
+        MthCardGroupAdd mcgaParent = (MthCardGroupAdd)mcbParent;
         bool bFound = false;
-        foreach (MthCardGroupBase.EqtGroupElt eqt in mcgmParent.m_LEqtGroupElt) {
+        foreach (MthCardGroupBase.EqtGroupElt eqt in mcgaParent.m_LEqtGroupElt) {
             MthCardBase cardFound = eqt.m_Value;
             if (cardFound!=_Card) {
                 if (cardFound.GetType()==typeof(MthCardEltNum)) {

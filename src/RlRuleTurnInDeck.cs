@@ -43,10 +43,9 @@ public class RlRuleTurnInDeck: RlRuleBase
         }
 
         Vector2 deltaDrag = _Evt.m_MousePos - _Evt.m_MouseStartPos;
-        Vector3 vDeltaDrag = deltaDrag;
         // A release within 30 pixels on both axes of the press counts as a double click, not a
         // drag.
-        if (Mathf.Abs(vDeltaDrag.x) < 30 && Mathf.Abs(vDeltaDrag.y) < 30)
+        if (Mathf.Abs(deltaDrag.x) < 30 && Mathf.Abs(deltaDrag.y) < 30)
         {
             // doubleclic
             ExecuteClic(_Evt, _Card);

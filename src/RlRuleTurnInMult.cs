@@ -24,8 +24,7 @@ public class RlRuleTurnInMult: RlRuleBase {
 
         MthCardBase mcbParent = _Card.m_Parent;
         if (mcbParent != null) {
-            System.Type t = mcbParent.GetType ();
-            if (t == typeof(MthCardGroupMult)) {
+            if (mcbParent.GetType() == typeof(MthCardGroupMult)) {
                 // Saved for ExecuteClic, which relies on CanExecute having run for the same card.
                 m_mcgm = (MthCardGroupMult)mcbParent;
                 return true;

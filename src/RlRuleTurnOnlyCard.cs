@@ -53,12 +53,12 @@ public class RlRuleTurnOnlyCard: RlRuleBase {
         // une carte -1 et la carte retournee.
 
         MthCardGroupMult cgm = new MthCardGroupMult();
-        MthCardEltNum mcennOpposite = new MthCardEltNum(-1, RlRuleMgr.GetPreferedCardType());
+        MthCardEltNum mcenOpposite = new MthCardEltNum(-1, RlRuleMgr.GetPreferedCardType());
         // The -1 copies the zoom so both cards in the new group have the same size.
-        mcennOpposite.m_ZoomLocal = _Card.m_ZoomLocal;
-        mcennOpposite.m_ZoomGlobal = _Card.m_ZoomGlobal;
+        mcenOpposite.m_ZoomLocal = _Card.m_ZoomLocal;
+        mcenOpposite.m_ZoomGlobal = _Card.m_ZoomGlobal;
 
-        cgm.Add(mcennOpposite);
+        cgm.Add(mcenOpposite);
 
         cgm.Add(_Card);
         cgm.m_WhereLocal = _Card.m_WhereLocal;

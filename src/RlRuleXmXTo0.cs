@@ -49,17 +49,15 @@ public class RlRuleXmXTo0: RlRuleBase {
         if (_Card == null) {
             return false;
         }
-        MthLevelInst m = MthLevelInst.m_Instance;
-        if (m.CardIsOnTopOfLeftBoard(_Card)) {
+        MthLevelInst mli = MthLevelInst.m_Instance;
+        if (mli.CardIsOnTopOfLeftBoard(_Card)) {
             // Ici on fait la recherche sur le left side
-            List<MthCardBase> L = SideContainsInverse(_Card, m.GetEqtLine().m_LeftSide);
-            return (L.Count > 0);
+            return (SideContainsInverse(_Card, mli.GetEqtLine().m_LeftSide).Count > 0);
         }
 
-        if (m.CardIsOnTopOfRightBoard(_Card)) {
+        if (mli.CardIsOnTopOfRightBoard(_Card)) {
             // Ici on fait la recherche sur le right side
-            List<MthCardBase> L = SideContainsInverse(_Card, m.GetEqtLine().m_RightSide);
-            return (L.Count > 0);
+            return (SideContainsInverse(_Card, mli.GetEqtLine().m_RightSide).Count > 0);
         }
 
         return false;

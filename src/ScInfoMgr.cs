@@ -34,13 +34,11 @@ public static Texture2D GetDragonTex(int _numChapter, int _numLevel, bool _HalfS
 /// Requires MainScript to have run Awake. Otherwise m_Instance is null.
 /// </summary>
 public static string GetCurrentDragonTexName(bool _HalfSize) {
-    int c = MthChapterMgr.m_ChapterCurrentID;
-    var name = GetDragonTexName(
-      c,
+    return GetDragonTexName(
+      MthChapterMgr.m_ChapterCurrentID,
       MainScript.m_Instance.m_CurrentLevelIdx,
       _HalfSize
     );
-    return name;
   }
 
   public static Texture2D GetCurrentDragonTex(bool _HalfSize) {

@@ -30,9 +30,9 @@ public class ScMenuChap : ScBase
   public float m_vx;
   public float m_decreaseVx = 0.999f;
 
-  float[] m_Theta = new float[5];
-  float[] m_Radius = new float[5];
-  float[] m_VRadius = new float[5];
+  float[] m_Theta = new float[NB_ISLANDS];
+  float[] m_Radius = new float[NB_ISLANDS];
+  float[] m_VRadius = new float[NB_ISLANDS];
 
   /// <summary>
   /// One remembered island per level design key, so switching designs keeps each design's own
@@ -104,7 +104,7 @@ public class ScMenuChap : ScBase
     {
       float cosTheta;
       float sinTheta;
-      for (int i = 0; i < 5; i++)
+      for (int i = 0; i < NB_ISLANDS; i++)
       {
         newR = m_AIle[i].pixelInset;
 
@@ -408,8 +408,8 @@ public class ScMenuChap : ScBase
 
         ComputeChapterDragon(ref tex, ref col, i);
 
-        gui.guiTexture.texture = tex;
-        gui.guiTexture.color = col;
+        gui.texture = tex;
+        gui.color = col;
 
         m_ADragon[i] = dragon;
 
@@ -445,13 +445,13 @@ public class ScMenuChap : ScBase
 
     int availLvlId = FindLastUnlockedLevelIdxForChapter(pl, _Chapter);
 
-    string g = ("DragonsDemi/L" + (_Chapter + 1) + "_0" + availLvlId);
-    TextureUtil.LoadFromBytes(ref _Tex, g);
+    string texName = ("DragonsDemi/L" + (_Chapter + 1) + "_0" + availLvlId);
+    TextureUtil.LoadFromBytes(ref _Tex, texName);
 
     if (_Tex == null)
     {
       // Missing images fail loudly, not with an empty dragon.
-      throw new Exception("Resource '" + g + "' not found");
+      throw new Exception("Resource '" + texName + "' not found");
     }
   }
 

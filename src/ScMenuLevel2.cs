@@ -234,21 +234,21 @@ public class ScMenuLevel2 : ScBase
 		
 		int Xopen=_Width;
 		int Yopen=_Height;
-		int Width=0;
-		int Height=0;
+		int DecalX=0;
+		int DecalY=0;
 		if (_Texture.width>_Texture.height)
 		{
 			// Fits the texture into a _Width by _Height box keeping its aspect ratio and centres
 			// it on the short side; a 160x80 texture in an 80x80 box gives Rect(0,20,80,40).
-			Yopen	= (int)(_Height * _Texture.height / _Texture.width);
-			Height 	= (_Height-Yopen)/2;
+			Yopen	= _Height * _Texture.height / _Texture.width;
+			DecalY 	= (_Height-Yopen)/2;
 		}
 		else
 		{
-			Xopen	= (int)(_Width * _Texture.width / _Texture.height);
-			Width 	= (_Width-Xopen)/2;
+			Xopen	= _Width * _Texture.width / _Texture.height;
+			DecalX 	= (_Width-Xopen)/2;
 		}
-		return new Rect(Width,Height,Xopen,Yopen);
+		return new Rect(DecalX,DecalY,Xopen,Yopen);
 	}
 	
 	
@@ -338,8 +338,8 @@ public class ScMenuLevel2 : ScBase
 				{
 					soundname="Sons/locked_chapter_or_level/locked_chapter3";
 				}
-				var cs = (AudioClip)Resources.Load( soundname );
-				GOMusicMgr.PlayClip2D( cs, 1.0f );
+				var clip = (AudioClip)Resources.Load( soundname );
+				GOMusicMgr.PlayClip2D( clip, 1.0f );
 			}
 		}
 	}

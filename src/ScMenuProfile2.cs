@@ -87,8 +87,7 @@ public class ScMenuProfile2  : ScBase
 
         // A slot holds only a name and texture number; it is matched to a loaded player by both
         // fields. The first match wins, and a slot with no match stays empty.
-        List<PlPlayerAvatar> lAvatars = null;
-        lAvatars = PlPlayerMgr.GetLPlayer();
+        List<PlPlayerAvatar> lAvatars = PlPlayerMgr.GetLPlayer();
 
         //each slot
         for (int i = 0; i < m_AAvatarSlot.Length; i++)
@@ -146,9 +145,9 @@ public class ScMenuProfile2  : ScBase
         {
             // Objects are named Av_L<row>_<column>, both counted from 1, four per row: i=5 gives
             // "Av_L2_2".
-            int rank1 = i / 4 + 1;
-            int rank2 = i % 4 + 1;
-            m_AGTAvatar[i] = GameObject.Find("Av_L" + rank1 + "_" + rank2).guiTexture;
+            int row = i / 4 + 1;
+            int column = i % 4 + 1;
+            m_AGTAvatar[i] = GameObject.Find("Av_L" + row + "_" + column).guiTexture;
 
             Rect r = m_AGTAvatar[i].pixelInset;
 

@@ -90,8 +90,8 @@ public class ScMenuProfileSlot
         m_AnswerNo = false;
         m_AvatarChoosen = -1;
 
-        m_TexNo = (Texture2D)Resources.Load("Images/Fx/Cross64"); ;
-        m_TexYes = (Texture2D)Resources.Load("Images/Fx/Tick64"); ;
+        m_TexNo = (Texture2D)Resources.Load("Images/Fx/Cross64");
+        m_TexYes = (Texture2D)Resources.Load("Images/Fx/Tick64");
 
         m_RNo.width = m_TexNo.width;
         m_RNo.height = m_TexNo.height;
@@ -144,10 +144,10 @@ public class ScMenuProfileSlot
     {
         // Slot 0 showed picture old floor-2. Comparing it with the new floor-2 gives how far the
         // strip moved, and textures already loaded are shifted instead of loaded again.
-        int oldIntegerT = m_IntegerT - 2;
-        int centralT = m_ASlot[0].m_NumTex; //int of central slot
+        int newFirstT = m_IntegerT - 2;
+        int oldFirstT = m_ASlot[0].m_NumTex; //picture slot 0 showed before this step
 
-        if (oldIntegerT > centralT)
+        if (newFirstT > oldFirstT)
         {
             for (int i = 0; i < 6; i++)
             {
@@ -155,7 +155,7 @@ public class ScMenuProfileSlot
                 // Moving forward: slot i reuses the texture from slot i+shift, copying low to high
                 // so each source is read before it is overwritten; slots beyond 5 load a new
                 // texture.
-                int j = i + oldIntegerT - centralT;
+                int j = i + newFirstT - oldFirstT;
                 if (j < 6)
                 {
                     m_ASlot[i].m_Tex = m_ASlot[j].m_Tex;
@@ -166,13 +166,13 @@ public class ScMenuProfileSlot
                 }
             }
         }
-        if (oldIntegerT < centralT)
+        if (newFirstT < oldFirstT)
         {
             // Moving backward: the loop runs high to low for the same reason.
             for (int i = 5; i >= 0; i--)
             {
                 m_ASlot[i].m_NumTex = m_IntegerT + i - 2;
-                int j = i + oldIntegerT - centralT;
+                int j = i + newFirstT - oldFirstT;
                 if (j >= 0)
                 {
                     m_ASlot[i].m_Tex = m_ASlot[j].m_Tex;

@@ -276,12 +276,12 @@ public class ScMenuProfileText
 			_Start = 'a';
 		}
 
-		string	char1 = "a";
+		string	_KeyLabel;
 		// Key Label
 		for(int _Idx = 0; _Idx < 26; _Idx++ )
 		{
-			char1 = ((char)(_Start + _Idx)).ToString();
-			FontMgr.GUILabelCenteredInRect(m_LRKey[_Idx], char1, FontMgr.Type.Title, 3, false);			// Key Letter
+			_KeyLabel = ((char)(_Start + _Idx)).ToString();
+			FontMgr.GUILabelCenteredInRect(m_LRKey[_Idx], _KeyLabel, FontMgr.Type.Title, 3, false);			// Key Letter
 		}
 		FontMgr.GUILabelCenteredInRect(m_LRKey[27], "<-", FontMgr.Type.Title, 3, false);			// <- Key Back
 		FontMgr.GUILabelCenteredInRect(m_LRKey[28], "^", FontMgr.Type.Title, 3, false);			// ^ Key Caps Toggle

@@ -92,13 +92,9 @@ public class ScOption : ScBase
 		// Example: at 1024 wide each cell is 102.4 by 76.8.
 		m_RFlag.width = Screen.width/2/m_NbFlagPerLine;
 		m_RFlag.height = m_RFlag.width*3/4;
-		Rect _RFlag;
-		
-		_RFlag = new Rect();
-		_RFlag = m_RFlag;
-		// 13 must match the number of TextMgr.Language values; the value i is cast straight to a
-		// language and used to pick the flag file.
-		for(int i=0;i<13;i++)
+		Rect _RFlag = m_RFlag;
+		// The value i is cast straight to a language and used to pick the flag file.
+		for(int i=0;i<(int)TextMgr.Language.Max;i++)
 		{
 			m_LFlag.Add((Texture2D)Resources.Load("Languages/Flag/Flag_"+TextMgr.GetExtension((TextMgr.Language)i)));
 			m_LRFlag.Add(_RFlag);
@@ -145,10 +141,10 @@ public class ScOption : ScBase
 		Font _RightFont = FontMgr.GetFontTitle(3).font;
 		for(int _Idx = 0; _Idx < m_LGO.Count; ++_Idx)
 		{
-			m_LGO[_Idx].guiText.font = _RightFont; 		// change font
+			m_LGO[_Idx].font = _RightFont; 		// change font
 			// Reassigning the font's material also clears any red highlight left on a previous
 			// material.
-			m_LGO[_Idx].guiText.material = _RightFont.material;		// Materials have different colors...
+			m_LGO[_Idx].material = _RightFont.material;		// Materials have different colors...
 		}
 	}
 	
@@ -161,7 +157,6 @@ public class ScOption : ScBase
 	void SetOptionTuto()
 	{
 		// Update texts to match selected language
-		Dictionary<string, string> dicoTextMgr = TextMgr.m_Inst.GetDictionary( PrefMgr.GetCurrentLanguage() );
 
 		if( PrefMgr.GetShowTuto() )
 		{
@@ -225,8 +220,8 @@ public class ScOption : ScBase
 
 		
 
-		GUIText _TextFlags = m_LanguageVal.guiText;
-		for(int _Idx = 0; _Idx <13; _Idx++)	
+		GUIText _GUIText = m_LanguageVal.guiText;
+		for(int _Idx = 0; _Idx <(int)TextMgr.Language.Max; _Idx++)	
 		{
 			if(MouseFinger.TestButtonDown(m_LRFlag[_Idx]))
 			{
@@ -236,77 +231,77 @@ public class ScOption : ScBase
 				// still shows the highlight.
 				ResetFont();
 				SetLanguage();
-				_TextFlags.material.color = Color.red;
+				_GUIText.material.color = Color.red;
 
 			}
 		}
 
-		_TextFlags = m_ScreenVal.guiText;
-		if( m_WorkVersion && MouseFinger.TestButtonDown(_TextFlags))
+		_GUIText = m_ScreenVal.guiText;
+		if( m_WorkVersion && MouseFinger.TestButtonDown(_GUIText))
 		{
 			GOMusicMgr.PlayClip2D("Sons/click_sound", 1.0f);
 			PrefMgr.NextScreen();
 			SetLanguage();
-			_TextFlags.material.color = Color.red;
+			_GUIText.material.color = Color.red;
 
 		}
 		
 		
-		_TextFlags = m_LevelDesignVal.guiText;
-		if( m_WorkVersion && MouseFinger.TestButtonDown(_TextFlags))
+		_GUIText = m_LevelDesignVal.guiText;
+		if( m_WorkVersion && MouseFinger.TestButtonDown(_GUIText))
 		{
 			GOMusicMgr.PlayClip2D("Sons/click_sound", 1.0f);
 			PrefMgr.ToggleLevelDesign();
 			SetLevelDesign();
-			_TextFlags.material.color = Color.red;
+			_GUIText.material.color = Color.red;
 
 		}
 
-		_TextFlags = m_OptionTutoVal.guiText;
-		if( m_WorkVersion && MouseFinger.TestButtonDown(_TextFlags))
+		_GUIText = m_OptionTutoVal.guiText;
+		if( m_WorkVersion && MouseFinger.TestButtonDown(_GUIText))
 		{
 			GOMusicMgr.PlayClip2D("Sons/click_sound", 1.0f);
 			PrefMgr.ToggleShowTuto();
 			SetOptionTuto();
-			_TextFlags.material.color = Color.red;
+			_GUIText.material.color = Color.red;
 
 		}
 		
 		
-		_TextFlags = m_MusicPlus.guiText;
-		if( MouseFinger.TestButtonDown(_TextFlags))
+		_GUIText = m_MusicPlus.guiText;
+		if( MouseFinger.TestButtonDown(_GUIText))
 		{
 			GOMusicMgr.PlayClip2D("Sons/click_sound", 1.0f);
-			_TextFlags.material.color = Color.red;
+			_GUIText.material.color = Color.red;
 			GOMusicMgr.AddMusicVol(0.1f);
 			// SetLanguage also refreshes both volume values, so it is called after every volume
 			// change.
 			SetLanguage();
 		}
 		
-		_TextFlags = m_MusicMinus.guiText;
-		if( MouseFinger.TestButtonDown(_TextFlags))
+		_GUIText = m_MusicMinus.guiText;
+		if( MouseFinger.TestButtonDown(_GUIText))
 		{
 			GOMusicMgr.PlayClip2D("Sons/click_sound", 1.0f);
-			_TextFlags.material.color = Color.red;
+			_GUIText.material.color = Color.red;
 			GOMusicMgr.AddMusicVol(-0.1f);
 			SetLanguage();
 		}
 		
-		_TextFlags = m_SoundPlus.guiText;
-		if( MouseFinger.TestButtonDown(_TextFlags))
+		_GUIText = m_SoundPlus.guiText;
+		if( MouseFinger.TestButtonDown(_GUIText))
 		{
 			GOMusicMgr.PlayClip2D("Sons/click_sound", 1.0f);			
-			_TextFlags.material.color = Color.red;
+			_GUIText.material.color = Color.red;
 			GOMusicMgr.AddSoundEffectVol(0.1f);
 			SetLanguage();
 		}
 		
-		_TextFlags = m_SoundMinus.guiText;
-		if( MouseFinger.TestButtonDown(_TextFlags))
+		_GUIText = m_SoundMinus.guiText;
+		if( MouseFinger.TestButtonDown(_GUIText))
 		{
 			GOMusicMgr.PlayClip2D("Sons/click_sound", 1.0f);
-			_TextFlags.material.color = Color.red;
+			_GUIText.material.color = Color.red;
 			GOMusicMgr.AddSoundEffectVol(-0.1f);
 			SetLanguage();
 		}
@@ -330,7 +325,7 @@ public class ScOption : ScBase
 		DrawBackButton();
 		
 		Color _Save = GUI.color;
-		for(int _Idx = 0;_Idx<13;_Idx++)
+		for(int _Idx = 0;_Idx<(int)TextMgr.Language.Max;_Idx++)
 		{
 			// Only the current language's flag is drawn fully opaque; the others use 30% alpha.
 			GUI.color = UnselectedFlagColor;

@@ -362,11 +362,11 @@ public class ScWinAll : ScBase
             _DragonRect.height = m_Dragon[_Num].guiTexture.texture.height /2 * _Fact * factScreenSmall;
 
             const float _Rot = 2.0f;
-            const float _Radius = 2.0f;
+            const float _Circle = 2.0f;
             // Dragons start 72 degrees apart (2*PI/5 * _Num), and each turns a further 2*PI,
             // easing in with a time constant of 0.6 s.
-            float _Ang1 = _Num*Mathf.PI*_Radius/5.0f;
-            float _Ang2 = _Num*Mathf.PI*_Radius/5.0f + Mathf.PI*_Rot;
+            float _Ang1 = _Num*Mathf.PI*_Circle/5.0f;
+            float _Ang2 = _Num*Mathf.PI*_Circle/5.0f + Mathf.PI*_Rot;
             const float _T1 = 0.6f;
             float _AlphaRot = 1.0f - Mathf.Exp(-_Time/_T1);
             float _Ang = _Ang1 * (1.0f-_AlphaRot) + _Ang2 * _AlphaRot;
@@ -374,10 +374,10 @@ public class ScWinAll : ScBase
             const float _R = 250.0f;
             // The circle radius follows the same shock factor as the sizes, so the ring pulses
             // with the dragons.
-            float _Radius2 = _R*_Fact;
+            float _Radius = _R*_Fact;
 
-            _DragonRect.x = Mathf.Cos(_Ang) * _Radius2 - _DragonRect.width/2.0f;
-            _DragonRect.y = Mathf.Sin(_Ang) * _Radius2 - _DragonRect.height/2.0f;
+            _DragonRect.x = Mathf.Cos(_Ang) * _Radius - _DragonRect.width/2.0f;
+            _DragonRect.y = Mathf.Sin(_Ang) * _Radius - _DragonRect.height/2.0f;
 
             m_Dragon[_Num].guiTexture.pixelInset = GUIUtil.AdaptToScreenR(_DragonRect);
             m_Dragon[_Num].guiTexture.enabled = true;

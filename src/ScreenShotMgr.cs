@@ -51,8 +51,7 @@ public class ScreenShotMgr : MonoBehaviour
 	
 	private string CreateScreenshotDirectory( string _LangStr )
 	{
-		string DirName;
-		DirName = FileUtil.GetExternDataPath();
+		string DirName = FileUtil.GetExternDataPath();
 		DirName += "/Screens";
 		if( !Directory.Exists(DirName) )
 		{
@@ -280,7 +279,7 @@ public class ScreenShotMgr : MonoBehaviour
 			{
 				PrefMgr.NextLanguage();
 				// lauch next language screenshots
-				if( PrefMgr.GetCurrentLanguage() == 0 )
+				if( PrefMgr.GetCurrentLanguage() == TextMgr.Language.English )
 				{
 					// Max has no handler, so the object stays idle afterwards.
 					m_State = State.Max;

@@ -64,7 +64,7 @@ public static class PlayLevel {
 	}
 }
 
-/// <summary>The jobs of a level: scoring, undo and replay, the tutorial, the next level.</summary>
+/// <summary>What a level does: scoring, undo and replay, the tutorial, the next level.</summary>
 public class PlayTests {
 	static Vector2 Card(GameRun _Run, string _Value, int _Which = 0) {
 		return PlayLevel.Card(_Run, _Value, _Which);

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules the moves rest on, played on the shipped levels (PlayLevel.OpenLevel), then the
+/// The rules the moves rest on, played on the shipped levels (PlayLevel.Open), then the
 /// equation history and the win check on lines decoded from level text.
 /// </summary>
 public class RuleTests {

@@ -16,7 +16,7 @@ public class MthBoard
     // Varaibles a faire bouger au niveau du profile
     public static bool m_SnapPossibleLeft = (false);      // Boolean qui permet d'autoriser ou nn une carte a se faire aspirer par le bord (vers la gauche)
     public static bool m_SnapPossibleRight = (false); // Et vers la droite
-    public float m_LineHeight = 500.0f;             // La valeur de l'inteligence artificielle de l'edge (hauteur en Y sur laquelle les cartes sont snapees ŕ l'edge)
+    public float m_LineHeight = 500.0f;             // La valeur de l'inteligence artificielle de l'edge (hauteur en Y sur laquelle les cartes sont snapees à l'edge)
     public bool m_IsInLine = false;                 // Boolean signifiant si le mode de jeu est en ligne droite
 
 

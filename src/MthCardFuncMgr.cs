@@ -38,7 +38,7 @@ public class MthCardFuncMgr
         lFuncP.m_NbArgType = NbArgType.Any;
         m_LFunc.Add(lFuncP);
 
-        // Fonction Multiplication ŕ deux facteurs accolee (et pas accolee !)
+        // Fonction Multiplication à deux facteurs accolee (et pas accolee !)
         lFuncP = new FuncPto();
         lFuncP.m_Name = "mult";
         lFuncP.m_NbArgType = NbArgType.Two;

@@ -15,7 +15,7 @@ public class MthGauge
 	public Rect m_JaugeTopRect;
 
 	// L'échelle de la jauge
-	public float m_JaugeMax = 400; // Valeur permettant de placer une jauge de 0 ŕ 100%
+	public float m_JaugeMax = 400; // Valeur permettant de placer une jauge de 0 à 100%
 
 	// Boolean de check pour savoir si on doit recapitaliser un effet dans Chapter
 	public  bool m_SnapSelectedRight = false;
@@ -25,7 +25,7 @@ public class MthGauge
 	public bool m_Star2IsGreyed;
 	public bool m_Star3IsGreyed;
 
-	// La valeur de % correspondant ŕ chacunes des étoiles
+	// La valeur de % correspondant à chacunes des étoiles
 	public float m_PercentStar1 = 0.33f;
 	public float m_PercentStar2 = 0.66f;
 	public float m_PercentStar3 = 1.00f;
@@ -62,7 +62,7 @@ public class MthGauge
 		// unscaled units and can be adapted again in UpdateGauge.
 		m_JaugeTopRect = m_JaugeTop.guiTexture.pixelInset;
 
-		// On adapte les objets de gauge ŕ l'écran courant
+		// On adapte les objets de gauge à l'écran courant
 		foreach (var lIter in m_AGO)
 		{
 			SetToScreenSize(lIter);
@@ -88,7 +88,7 @@ public class MthGauge
 		// Rect de _Go par defaut
 		Rect lNewRect = _GO.guiTexture.pixelInset;
 
-		// On adapte la taille de la jauge ŕ l'écran actuel
+		// On adapte la taille de la jauge à l'écran actuel
 		_GO.guiTexture.pixelInset = GUIUtil.AdaptToScreenR(lNewRect);
 	}
 
@@ -106,7 +106,7 @@ public class MthGauge
 	// Démarre le timer de la jauge
 	public void StartTimer()
 	{
-		// On remet la jauge ŕ plein et correctement
+		// On remet la jauge à plein et correctement
 		UpdateGauge(1f);
 	}
 
@@ -147,10 +147,10 @@ public class MthGauge
 		m_AnimStar.transform.localScale = thisScale;
 	}
 
-	// Met ŕ jour la valeur affichée de la jauge
+	// Met à jour la valeur affichée de la jauge
 	public void UpdateGauge(float _PercentRemaining)
 	{
-		// On adapte le tout pour toujours ętre au dessus de la barre du bas
+		// On adapte le tout pour toujours être au dessus de la barre du bas
 		m_JaugeMiddleRect.height = m_JaugeMax * _PercentRemaining;
 		if (m_JaugeMiddleRect.height <= 0)
 		{
@@ -159,7 +159,7 @@ public class MthGauge
 
 		// Rajout du height de la top
 		m_JaugeTopRect.y = m_JaugeMiddleRect.height + 64;
-		// Et des valeurs ŕ l'interieur
+		// Et des valeurs à l'interieur
 		m_JaugeMiddle.guiTexture.pixelInset = GUIUtil.AdaptToScreenR(m_JaugeMiddleRect);
 		m_JaugeTop.guiTexture.pixelInset = GUIUtil.AdaptToScreenR(m_JaugeTopRect);
 

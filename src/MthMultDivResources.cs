@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// Classe d'accčs aux ressources de Multiplication et Division
+// Classe d'accès aux ressources de Multiplication et Division
 public class MthMultDivResources
 {
     // Le multiplicateur "x" (choix du type de carte)
@@ -64,7 +64,7 @@ public class MthMultDivResources
     // Fonction permettant de choisir la texture associee aux objets de Multiplycation et Division
     static public void ChooseMultAndDivTexture(MthCardPto.CardType _CardType)
     {
-        // Si on a dejŕ charge le set de Resources chercheees, on y retourne pas
+        // Si on a dejà charge le set de Resources chercheees, on y retourne pas
         if ((m_TexButtonMult != null) && (_CardType == m_CurrentCardType))
         {
             // The early return needs both a loaded button texture and an unchanged type, so the
@@ -144,7 +144,7 @@ public class MthMultDivResources
         Rect lRectM = new Rect();   // La BarreMiddle
         Rect lRectR = new Rect();   // La BarreRight
         
-        // Variable contenant les Rect adaptes ŕ l'ecran
+        // Variable contenant les Rect adaptes à l'ecran
         Rect lAdaptRectL;   // BarreLeft
         Rect lAdaptRectM;   // BarreMiddle
         Rect lAdaptRectR;   // BarreRight
